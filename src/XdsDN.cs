@@ -811,6 +811,8 @@ namespace DXMLBase
 
 					type = sbType.ToString().Trim();
 					value = sbField.ToString().Trim();
+					if (value.Length == 0)
+						return (ERR_INVALID_CHAR);
 
 					// Start a new RDN.
 					DNComponent comp = new DNComponent(type, value);
@@ -848,6 +850,8 @@ namespace DXMLBase
 
 					type = sbType.ToString().Trim();
 					value = sbField.ToString().Trim();
+					if (value.Length == 0)
+						return (ERR_INVALID_CHAR);
 
 					comp = new DNComponent(type, value);
 					sbType.Length = 0;
@@ -894,8 +898,10 @@ namespace DXMLBase
 				ndx++;
 			}
 
-			// A trailing field is kept only when it is not empty, so a trailing component
-			// delimiter adds no empty component.
+			// A trailing component delimiter adds no empty component, but a trailing type with
+			// no value is an error.
+			if (sbField.Length == 0 && sbType.Length > 0)
+				return (ERR_INVALID_CHAR);
 			if (sbField.Length > 0)
 			{
 				DNComponent comp;

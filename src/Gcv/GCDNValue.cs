@@ -51,14 +51,14 @@ namespace DXMLBase.Gcv
 	{
 	    /// <summary> This enumeration is type safe and indicates which types of DNs are valid.
 		/// </summary>
-		public enum DnType { DN_TYPE_INVALID = -1, DN_TYPE_LDAP, DN_TYPE_SLASH, DN_TYPE_QSLASH, DN_TYPE_DOT, DN_TYPE_QDOT, DN_TYPE_CUSTOM }
+		public enum DnType { DN_TYPE_INVALID = -1, DN_TYPE_LDAP, DN_TYPE_SLASH, DN_TYPE_QSLASH, DN_TYPE_DOT, DN_TYPE_QDOT, DN_TYPE_CUSTOM, DN_TYPE_LAST }
 
 		/// <summary> This enumeration is type safe and indicates which types of DN Spaces are valid.
 		/// This value only determines how the xds:dn:is-member/cmp functions return a value,
 		/// it has no bearing on mergining, or token replacements.
 		/// 
 		/// </summary>
-		public enum DnSpace { DN_SPACE_UNSPECIFIED = -1, DN_SPACE_DIRXML, DN_SPACE_APPLICATION }
+		public enum DnSpace { DN_SPACE_UNSPECIFIED = -1, DN_SPACE_DIRXML, DN_SPACE_APPLICATION, DN_SPACE_LAST }
 
 		///<summary>Minimum dn length on a custom dn type delimiter string. </summary>
 		public const int MIN_DELIMS_LENGTH = 8;

@@ -187,9 +187,11 @@ namespace DXMLBase.Gcv
             if (typeHint == null || GCListValue.checkHint(typeHint) == false)
                 typeHint = null;
 
-            // Items are read one element each, so item text may contain the separator without
-            // being split.
-            foreach (XmlElement item in XdsUtil.getChildElementsByTagName(definition, XmlUtil.NULL_NAMESPACE, "item"))
+            // Items are read one element each from the value child, so item text may contain the
+            // separator without being split.
+            XmlElement valueElement = XdsUtil.getFirstChildElementByTagName(definition, XmlUtil.NULL_NAMESPACE, "value");
+            if (valueElement != null)
+            foreach (XmlElement item in XdsUtil.getChildElementsByTagName(valueElement, XmlUtil.NULL_NAMESPACE, "item"))
             {
                 appendListItem(item.InnerText);
             }

@@ -172,7 +172,7 @@ namespace DXMLBase.Gcv
 			if (valueElement != null)
 			{
 				int instCount = 0;
-				XmlElement[] instElements = XdsUtil.getChildElementsByTagName(valueElement, XmlUtil.NULL_NAMESPACE, "instance");
+				IEnumerable<XmlElement> instElements = XdsUtil.getChildElementsByTagName(valueElement, XmlUtil.NULL_NAMESPACE, "instance");
                 foreach (XmlElement instElement in instElements)
 				{
                     // Counting stops at max-count; the min-count check runs only when a value

@@ -130,7 +130,7 @@ namespace DXMLBase.Gcv
      */
     private static XmlDocument parseFromFile(string filename)
     {
-        XmlReader  reader = XmlReader.Create("file://" + filename);
+        XmlReader  reader = XmlReader.Create("file://" + new FileInfo(filename).FullName);
         XmlDocument doc = new XmlDocument();
         doc.Load(reader);
         return doc;

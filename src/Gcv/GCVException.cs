@@ -55,6 +55,18 @@ public class GCVException : Exception
 	public const int ERR_INVALID_INSTANCE_VALUE = 36;
 	public const int ERR_MISSING_INSTANCE_VALUE = 37;
 	public const int ERR_VALUE_REFERENCE_NOT_FOUND = 51;
+	public const int IAE_NULL_STRING = GCVException.ERR_VALUE_NULL;
+	public const int IAE_BAD_CHARACTER = GCVException.ERR_VALUE_INVALID_CHAR;
+	public const int IAE_BAD_RANGE_SPEC = GCVException.ERR_BAD_RANGE_VALUE;
+	public const int IAE_TYPE = GCVException.ERR_TYPE_NOT_ALLOWED_HERE;
+	public const int IAE_NO_SUCH_VALUE = GCVException.ERR_INSERTION_POINT_NOT_FOUND;
+	public const int IAE_DUPLICATE_VALUE = GCVException.ERR_DUPLICATE_VALUE_NAME;
+	public const int IAE_INSTANCE_COUNT = GCVException.ERR_INVALID_INSTANCE_COUNT;
+	public const int IAE_BAD_ACTIVEVALUE = GCVException.ERR_MISSING_ACTIVE_VALUE;
+	public const int XML_BAD_SUBORDINATES_ACTIVE_VALUE = GCVException.ERR_INVALID_ACTIVE_VALUE;
+	public const int XML_HEADER_NOT_ALLOWED = GCVException.ERR_HEADER_NOT_ALLOWED_HERE;
+	public const int XML_BAD_STRUCTURE_TEMPLATE = GCVException.ERR_MISSING_TEMPLATE;
+	public const int XML_INST_HAS_MISSING_CHILDREN = GCVException.ERR_MISSING_INSTANCE_VALUE;
 
 	/// <summary>
 	/// The common XML location string

@@ -62,7 +62,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem parsing definitions XML file &quot;{0}&quot;.  Error: &quot;{1}&quot;.
+        ///   Looks up a localized string similar to Value &quot;{0}&quot; is missing..
         /// </summary>
         internal static string msg_0001 {
             get {
@@ -73,7 +73,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error punching out sensitive data from configuration document.  Error &quot;{0}&quot;.
+        ///   Looks up a localized string similar to Value &quot;{0}&quot; contains an invalid character..
         /// </summary>
         internal static string msg_0002 {
             get {
@@ -82,7 +82,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Value &quot;{0}&quot; is not allowed for option &quot;{1}&quot;.
+        ///   Looks up a localized string similar to Value &quot;{0}&quot; is out of range..
         /// </summary>
         internal static string msg_0003 {
             get {
@@ -91,7 +91,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to GCDefnSystemException: GCDefinitions does not recognize option &quot;{0}&quot;.
+        ///   Looks up a localized string similar to Value &quot;{0}&quot; is incomplete..
         /// </summary>
         internal static string msg_0004 {
             get {
@@ -100,37 +100,25 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempt to access value through XPath &quot;{0}&quot; failed because: 
-        ///
-        ///Parent value does not exist:
-        ///&quot;{1}&quot;
-        ///.
+        ///   Looks up a localized string similar to A display name is missing..
         /// </summary>
         internal static string msg_0011 {
-            // Takes two arguments: {0} is the XPath and {1} is the parent value that does not
-            // exist.
             get {
                 return ResourceManager.GetString("msg_0011", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempt to access value through XPath &quot;{0}&quot; failed because: 
-        ///
-        ///Value &quot;{1}&quot; not found in parent value:
-        ///&quot;{2}&quot;
-        ///.
+        ///   Looks up a localized string similar to The enumeration has no choices..
         /// </summary>
         internal static string msg_0012 {
-            // Takes three arguments: {0} XPath, {1} the missing value name and {2} the parent
-            // value.
             get {
                 return ResourceManager.GetString("msg_0012", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Too many values found with same Xpath name.
+        ///   Looks up a localized string similar to The enumeration choice is a duplicate..
         /// </summary>
         internal static string msg_0013 {
             get {
@@ -139,7 +127,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempt to access value through XPath &quot;{0}&quot; failed: cannot find any value named &quot;{1}&quot;.
+        ///   Looks up a localized string similar to The type specifier is not valid..
         /// </summary>
         internal static string msg_0014 {
             get {
@@ -148,10 +136,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempt to access value through XPath &quot;{0}&quot; failed because: 
-        ///
-        ///&quot;/&quot; is not allowed in this context
-        ///.
+        ///   Looks up a localized string similar to The value name &quot;{0}&quot; is a duplicate..
         /// </summary>
         internal static string msg_0015 {
             get {
@@ -160,10 +145,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Attempt to access value through XPath &quot;{0}&quot; failed because: 
-        ///
-        ///&quot;[@...]&quot; is not allowed in this context
-        ///.
+        ///   Looks up a localized string similar to The insertion point was not found..
         /// </summary>
         internal static string msg_0016 {
             get {
@@ -172,7 +154,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Duplicate names not permitted in this context: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The DN format is not valid..
         /// </summary>
         internal static string msg_0017 {
             get {
@@ -181,7 +163,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reference &quot;{0}&quot; assigned to value &quot;{1}&quot;, but value is not allowed to be a reference.
+        ///   Looks up a localized string similar to The DN delimiters are not valid..
         /// </summary>
         internal static string msg_0018 {
             get {
@@ -190,8 +172,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to GCDefinition type cannot be converted to xpath value:
-        ///      &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The range value is not valid..
         /// </summary>
         internal static string msg_0019 {
             get {
@@ -200,7 +181,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Required option is missing. Option &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The value name is not valid..
         /// </summary>
         internal static string msg_0020 {
             get {
@@ -209,7 +190,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Default value is not a member of the GCPicklist.
+        ///   Looks up a localized string similar to The document element is missing..
         /// </summary>
         internal static string msg_0021 {
             get {
@@ -218,7 +199,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Missing argument to command line option &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The definitions element is missing..
         /// </summary>
         internal static string msg_0022 {
             get {
@@ -227,7 +208,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unexpected argument &quot;{0}&quot;.
+        ///   Looks up a localized string similar to There is more than one definitions element..
         /// </summary>
         internal static string msg_0023 {
             get {
@@ -236,7 +217,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Text not allowed between XML tags.
+        ///   Looks up a localized string similar to The XML is not valid: {0}.
         /// </summary>
         internal static string msg_0024 {
             get {
@@ -245,7 +226,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Text not allowed inside of XML tag.
+        ///   Looks up a localized string similar to The active value is missing..
         /// </summary>
         internal static string msg_0025 {
             get {
@@ -254,18 +235,16 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No multi-option or branch definition corresponding to  &quot;{1}&quot; in option set &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The group leader is not valid..
         /// </summary>
         internal static string msg_0026 {
             get {
-                // The placeholders appear as {1} then {0}, so callers must pass the option set
-                // first and the value second.
                 return ResourceManager.GetString("msg_0026", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Number of values provided for option &quot;{0}&quot; is less than the option&apos;s minimum requirement.
+        ///   Looks up a localized string similar to The active value is not valid..
         /// </summary>
         internal static string msg_0027 {
             get {
@@ -274,7 +253,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Number of values provided for option &quot;{0}&quot; is greater than the option allows.
+        ///   Looks up a localized string similar to A subordinate is not allowed here..
         /// </summary>
         internal static string msg_0028 {
             get {
@@ -283,7 +262,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unterminated character constant (opening &quot;&lt;![CDATA[&quot; but no closing &quot;]]&gt;&quot;).
+        ///   Looks up a localized string similar to The type &quot;{0}&quot; is not allowed here..
         /// </summary>
         internal static string msg_0029 {
             get {
@@ -292,20 +271,16 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to XML error:  
-        ///  Element &lt;{0}&gt;  
-        ///  Line[{1}] Col[{2}]  
-        ///  {3}.
+        ///   Looks up a localized string similar to A header is not allowed here..
         /// </summary>
         internal static string msg_0030 {
             get {
-                // Takes four arguments, {0} to {3}: element name, line, column and message text.
                 return ResourceManager.GetString("msg_0030", resourceCulture);
             }
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading XML file &quot;{0}&quot;.  Error: &quot;{1}&quot;.
+        ///   Looks up a localized string similar to A reference is not allowed here..
         /// </summary>
         internal static string msg_0031 {
             get {
@@ -314,7 +289,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading binary definitions data (non-XML).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to Attribute &quot;{0}&quot; must be true or false..
         /// </summary>
         internal static string msg_0032 {
             get {
@@ -323,7 +298,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading data while preparsing XML escape sequences (&apos;&amp;name&apos;).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The DN space is not valid..
         /// </summary>
         internal static string msg_0033 {
             get {
@@ -332,7 +307,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading data while preparsing XML statements (&apos;&lt;?   ?&gt;&apos;).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The structure template is missing..
         /// </summary>
         internal static string msg_0034 {
             get {
@@ -341,7 +316,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading data while preparsing XML DTDs (&apos;&lt;!DOCTYPE ...   &gt;&apos;).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The instance count is not valid..
         /// </summary>
         internal static string msg_0035 {
             get {
@@ -350,7 +325,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading data while preparsing comments (&lt;!--   --&gt;).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The instance value &quot;{0}&quot; is not valid..
         /// </summary>
         internal static string msg_0036 {
             get {
@@ -359,7 +334,7 @@ namespace DXMLBase.Gcv {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Problem reading data while preparsing CDATA blocks (&lt;![CDATA[   ]]&gt;).  Error: &quot;{0}&quot;.
+        ///   Looks up a localized string similar to The instance value &quot;{0}&quot; is missing..
         /// </summary>
         internal static string msg_0037 {
             get {

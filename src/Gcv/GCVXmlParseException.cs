@@ -12,6 +12,7 @@ namespace DXMLBase.Gcv
 	[System.Serializable]
 	public class GCVXmlParseException : GCVException
 	{
+		public const int GCV_SUBORDINATES_MESSAGE = GCVException.ERR_SUBORDINATE_NOT_ALLOWED;
 		/// <summary>
 		/// Overloads add format arguments for the message and the XML node where the syntax fault
 		/// was found.

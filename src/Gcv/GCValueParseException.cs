@@ -12,6 +12,9 @@ using System;
 [Serializable]
 public class GCValueParseException : GCVException
 {
+	public const int NO_TEXT_MESSAGE = GCVException.ERR_VALUE_NULL;
+	public const int INVALID_CHAR_MESSAGE = GCVException.ERR_VALUE_INVALID_CHAR;
+	public const int INVALID_TEXT_MESSAGE = GCVException.ERR_VALUE_OUT_OF_RANGE;
 	/// <summary>
 	/// Gets the errIndex. </summary>
 	/// <returns> the errIndex. </returns>

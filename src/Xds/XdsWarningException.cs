@@ -2,7 +2,6 @@
 
 using System;
 
-using DXMLBase.Util;
 
 #endregion
 
