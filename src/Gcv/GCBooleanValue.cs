@@ -69,7 +69,7 @@ namespace DXMLBase.Gcv
 			
 			set
 			{
-				// Unlike the Value setter, this does not update modified.
+				modified = modified || booleanValue != value;
 				booleanValue = value;
 			}
 			

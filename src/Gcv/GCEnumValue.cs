@@ -248,9 +248,7 @@ namespace DXMLBase.Gcv
                 if (display.Length == 0) throw new GCVArgumentException(GCVArgumentException.DISPLAY_NAME_MESSAGE);
                 string enumValue = definitionElement.InnerText;
                 if (enumValue == null || enumValue.Length == 0) throw new GCVArgumentException(GCVArgumentException.ENUM_VALUE_MESSAGE);
-                // Only display-name is read here, so any display-name-ref in the file is not kept
-                // by this constructor.
-                appendEnumChoice(enumValue, display);
+                appendEnumChoice(enumValue, display, definitionElement.GetAttribute("display-name-ref", XmlUtil.NULL_NAMESPACE));
             }
 
             XmlElement v = XdsUtil.getFirstChildElementByTagName(definition, XmlUtil.NULL_NAMESPACE, "value");
@@ -270,18 +268,15 @@ namespace DXMLBase.Gcv
             {
                 GCEnumValue clone = new GCEnumValue(name);
                 cloneCommon(clone);
-                // The value is copied before the choices are appended; the first append's
-                // adjustValue then keeps it because it matches a choice or, if it is not among the
-                // first ones, resets it until that choice is added... in practice appendEnumChoice
-                // calls adjustValue after each add, which can replace the copied value with the
-                // first choice when the copied value is not yet in the map.
-                clone.enumValue = enumValue;
                 foreach (var choice in EnumChoices)
                 {
                     // Choices are rebuilt from strings rather than shared, so localizing or
                     // modifying the clone's choices does not touch this value's.
                     clone.appendEnumChoice(choice.Value , choice.DisplayName, choice.DisplayNameRef);
                 }
+                // The value is copied after the choices, since each append resets it to the first
+                // choice while it is not yet in the map.
+                clone.enumValue = enumValue;
                 return clone;
             }
             catch (GCVException gste)
@@ -632,7 +627,7 @@ namespace DXMLBase.Gcv
         *
         * @param messageSource a message source to find a localized version of the
         */
-        public virtual void localize(LocalizedMessageSource messageSource)
+        public override void localize(LocalizedMessageSource messageSource)
         {
             // The value's own display name is localized first, then each choice's.
             base.localize(messageSource);

@@ -135,8 +135,7 @@ namespace DXMLBase.Gcv
                 {
                     i++;
                 }
-                // If every character is a digit, no exception is raised here and ret stays 0,
-                // which then goes through the range check below.
+                // If every character is a digit (a lone "-"), the last character is reported.
                 while (i < value.Length)
                 {
                     char c = value[i];
@@ -147,6 +146,8 @@ namespace DXMLBase.Gcv
                     }
                     i++;
                 }
+                throw new GCValueParseException
+                        (GCValueParseException.INVALID_CHAR_MESSAGE, value.Length - 1, this);
             }
             // Range is checked on the parsed number; e.g. with range 1..10, "0" fails and "10"
             // passes.
@@ -249,13 +250,13 @@ namespace DXMLBase.Gcv
             }
             set
             {
+                // A null argument changes nothing.
+                if (value == null) return;
                 try
                 {
-                    // A null argument makes Int32.Parse throw ArgumentNullException, which is not
-                    // caught here; an overflowing number is not caught either.
                     RangeLo = Int32.Parse(value);
                 }
-                catch (FormatException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     throw new GCVArgumentException(GCVArgumentException.VALUE_MESSAGE);
                 }
@@ -307,13 +308,13 @@ namespace DXMLBase.Gcv
             }
             set
             {
+                // A null argument changes nothing.
+                if (value == null) return;
                 try
                 {
-                    // A null argument makes Int32.Parse throw ArgumentNullException, which is not
-                    // caught here; an overflowing number is not caught either.
                     RangeHi = Int32.Parse(value);
                 }
-                catch (FormatException)
+                catch (Exception e) when (e is FormatException || e is OverflowException)
                 {
                     throw new GCVArgumentException(GCVArgumentException.VALUE_MESSAGE);
                 }

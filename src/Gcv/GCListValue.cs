@@ -58,16 +58,17 @@ namespace DXMLBase.Gcv
             get
             {
                 System.Text.StringBuilder buffer = new System.Text.StringBuilder();
+                bool first = true;
                 foreach (var li in itemList)
                 {
 
-                    // An empty first item adds nothing, so the separator is skipped before it too;
-                    // e.g. items ["", "a"] give "a" instead of ";a", which splits back to just
-                    // ["a"].
-                    if (buffer.Length != 0)
+                    // Every item but the first is preceded by the separator, even an empty one;
+                    // e.g. items ["", "a"] give ";a", which splits back to ["", "a"].
+                    if (!first)
                     {
                         buffer.Append(separator);
                     }
+                    first = false;
                     buffer.Append(li);
                 }
                 return buffer.ToString();
@@ -107,8 +108,8 @@ namespace DXMLBase.Gcv
                     else
                         pos++;
                 }
-                // A trailing separator adds no empty last item; e.g. "a;b;" gives ["a", "b"].
-                if (lastPos < slen)
+                // A trailing separator adds an empty last item; e.g. "a;b;" gives ["a", "b", ""].
+                if (slen > 0)
                     itemList.Add(value.Substring(lastPos, slen - lastPos));
                 // Any set counts as a change even when the text is the same.
                 modified = true;

@@ -50,9 +50,10 @@ namespace DXMLBase.Gcv
                 return realValue;
             }
 
-            // This setter does no range check or modified tracking, unlike Value.
+            // This setter does no range check, unlike Value.
             set
             {
+                modified = (modified || (realValue != value));
                 realValue = value;
             }
         }
@@ -302,8 +303,8 @@ namespace DXMLBase.Gcv
         private static String getStringValue(double number)
         {
             // Whole numbers are written without a decimal part, for example 5.0 becomes "5";
-            // others use "#.#", so 2.75 becomes "2.8" and 0.5 becomes ".5".
-            return (System.Math.Floor(number) == number) ? new decimal(number).ToString("0") : number.ToString("#.#");
+            // others use the round-trip form, so 2.75 stays "2.75" and 0.04 stays "0.04".
+            return (System.Math.Floor(number) == number) ? new decimal(number).ToString("0") : number.ToString("R");
 		}
 
 		private static double convertToNumber(String str)

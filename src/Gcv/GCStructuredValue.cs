@@ -169,26 +169,25 @@ namespace DXMLBase.Gcv
 			
 			// Handle value child, consisting of zero-or-more instance elements.
 			XmlElement valueElement = XdsUtil.getFirstChildElementByTagName(definition, XmlUtil.NULL_NAMESPACE, "value");
+			int instCount = 0;
 			if (valueElement != null)
 			{
-				int instCount = 0;
 				IEnumerable<XmlElement> instElements = XdsUtil.getChildElementsByTagName(valueElement, XmlUtil.NULL_NAMESPACE, "instance");
                 foreach (XmlElement instElement in instElements)
 				{
-                    // Counting stops at max-count; the min-count check runs only when a value
-                    // element is present, so a missing value element gives zero instances without
-                    // error.
+                    // Counting stops at max-count; the min-count check below runs whether or not
+                    // a value element is present.
                     if (++instCount > template.MaxCount)
 					{
 						throw new GCVException(GCVException.IAE_INSTANCE_COUNT);
 					}
                     instances.Add(Instance.construct(instElement, template));
 				}
+			}
 				
-				if (instCount < template.MinCount)
-				{
-					throw new GCVException(GCVException.IAE_INSTANCE_COUNT);
-				}
+			if (instCount < template.MinCount)
+			{
+				throw new GCVException(GCVException.IAE_INSTANCE_COUNT);
 			}
 			resetModified();
 		}
@@ -730,7 +729,8 @@ namespace DXMLBase.Gcv
 				IEnumerator<GCValue> tIt = template.Descendants.GetEnumerator(), iIt = inst.Descendants.GetEnumerator();
 				// Instances must match the template exactly, value for value, in type, name and
 				// order.
-				while (tIt.MoveNext() && iIt.MoveNext())
+				bool tMore, iMore;
+				while ((tMore = tIt.MoveNext()) & (iMore = iIt.MoveNext()))
 				{
 					GCValue tVal = tIt.Current;
 					GCValue iVal = iIt.Current;
@@ -741,11 +741,11 @@ namespace DXMLBase.Gcv
 				}
 				
 				// More values than the template, or fewer, are reported separately.
-				if (iIt.MoveNext())
+				if (iMore)
 				{
 					throw new GCVException(36, iIt.Current);
 				}
-				if (tIt.MoveNext())
+				if (tMore)
 				{
 					throw new GCVException(GCVException.XML_INST_HAS_MISSING_CHILDREN, tIt.Current);
 				}

@@ -66,9 +66,8 @@ namespace DXMLBase.Gcv
 			// Kept in this class's own field because the base constructor taking a node leaves its
 			// valueName null.
 			this.valueName = valueName;
-			// The node must be non-null; the base constructor also dereferences it through BaseURI
-			// when building the message.
-			docURI = node.BaseURI;
+			// The node is null when a string, not a document, was being replaced.
+			docURI = node != null ? node.BaseURI : null;
 		}
 	}
 
