@@ -558,7 +558,7 @@ namespace DXMLBase.Gcv
 				 {
 					 try
 					 {
-						appendValue(value);
+						appendValue(value.cloneValue(value.Name));
 					 }
 					 catch (GCVException gcvEx)
 					 {

@@ -98,7 +98,7 @@ namespace DXMLBase.Gcv
             try
             {
                 //Clone the children first (this)
-                GCGroup clone = new GCGroup(getOwner());
+                GCGroup clone = new GCGroup(null);
                 cloneCommon(clone);
                 return clone;
             }

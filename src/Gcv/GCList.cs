@@ -88,9 +88,8 @@ namespace DXMLBase.Gcv
             {
                 return true;
             }
-            // Only leaf values are checked; a change recorded on a nested owner itself but not on
-            // its leaves is not seen here.
-            foreach (var value in Descendants)
+            // Each child is checked, and a nested owner checks itself and its own children.
+            foreach (var value in Children)
             {
                 if (value.hasBeenModified())
                 {
@@ -106,7 +105,7 @@ namespace DXMLBase.Gcv
         public virtual void resetModified()
         {
             modified = false;
-            foreach (var value in Descendants)
+            foreach (var value in Children)
             {
                 value.resetModified();
             }
@@ -256,15 +255,17 @@ namespace DXMLBase.Gcv
             {
                 throw new GCVArgumentException(GCVArgumentException.INSERTION_POINT_MESSAGE);
             }
-            // The old value is taken out first so that the new value may reuse its name.
-            removeValue(oldValue);
-            // If the new name still clashes, the old value is put back at its index and in the map
-            // before throwing, so a failed replace leaves the list as it was.
+            // The old value is taken out of this list only, so that the new value may reuse its name.
+            defsList.RemoveAt(index);
+            removeName(oldValue);
+            oldValue.setOwner(null);
+            // If the new name still clashes, the old value is put back at its index, in the map and
+            // under this owner before throwing, so a failed replace leaves the list as it was.
             if (defsMap.ContainsKey(newValue.Name))
             {
-                // The old value's owner was cleared by removeValue and is not set again here.
                 defsList.Insert(index, oldValue);
                 addName(oldValue);
+                oldValue.setOwner(this);
                 throw new GCVArgumentException(GCVArgumentException.HIDDEN_DUPLICATE_NAME_MESSAGE, newValue);
             }
 
@@ -289,6 +290,11 @@ namespace DXMLBase.Gcv
             if (gcv == null)
             {
                 return false;
+            }
+            // A nested value is removed by its parent.
+            if (!defsList.Contains(gcv))
+            {
+                return gcv.Parent != null && gcv.Parent.removeValue(gcv);
             }
             defsList.Remove(gcv);
             // Removal by name finds values through the map only, so an unnamed value cannot be
@@ -316,8 +322,6 @@ namespace DXMLBase.Gcv
         /// </returns>
         public virtual bool removeValue(GCValue value)
         {
-            // The name is removed from the map even when the value is not in the list.
-            removeName(value);
             bool ret = defsList.Contains(value);
             defsList.Remove(value);
             if (ret)

@@ -144,6 +144,7 @@ namespace DXMLBase.Gcv
 			IGCOwner oldOwner = owner;
 			
 			base.setOwner(newOwner);
+			owner = newOwner;
 			
 			// Remove our original children from the old owner
 			if (oldOwner != null)
@@ -201,6 +202,7 @@ namespace DXMLBase.Gcv
 			}
 			
 			controlValues.insertValue(newValue, insertionPoint);
+			newValue.setOwner(this);
 			
 			// If we're cloning, then we're not attached until it is fully constructed.
 			if (!cloning)
@@ -228,6 +230,7 @@ namespace DXMLBase.Gcv
 				throw e;
 			}
 			controlValues._replaceValue(newValue, oldValue, true);
+			newValue.setOwner(this);
 			
 			newValue.setParent(this);
 			
@@ -270,7 +273,7 @@ namespace DXMLBase.Gcv
 		public virtual void  addName(GCValue newValue)
 		{
 			// add new values to ancestors
-			owner.addName(newValue);
+			if (owner != null) owner.addName(newValue);
 			
 			// add new values to self
 			controlValues.addName(newValue);
@@ -279,12 +282,25 @@ namespace DXMLBase.Gcv
 		public virtual void  removeName(GCValue oldValue)
 		{
 			// remove old values from ancestors
-			owner.removeName(oldValue);
+			if (owner != null) owner.removeName(oldValue);
 			
 			// remove old values from self
 			controlValues.removeName(oldValue);
 		}
 		
+		// @Override (from GCValue)
+		public override bool hasBeenModified()
+		{
+			return base.hasBeenModified() || controlValues.hasBeenModified();
+		}
+
+		// @Override (from GCValue)
+		public override void resetModified()
+		{
+			base.resetModified();
+			controlValues.resetModified();
+		}
+
 		public virtual IEnumerable<GCValue> Descendants
 		{
             get 

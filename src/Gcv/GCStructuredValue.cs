@@ -205,6 +205,8 @@ namespace DXMLBase.Gcv
                 // The template is cloned for the new container so template edits on the clone
                 // reach only the clone's instances.
                 val.template = template.cloneTemplate(val);
+                val.valueSeparator = valueSeparator;
+                val.instanceSeparator = instanceSeparator;
                 foreach(Instance instance in Instances)
                 {
 					val.appendInstance(instance.cloneInstance(val.getTemplate()));
@@ -314,6 +316,17 @@ namespace DXMLBase.Gcv
 			}
 			
 			return false;
+		}
+
+		// @Override (from GCValue)
+		public override void resetModified()
+		{
+			base.resetModified();
+			template.resetModified();
+			foreach (Instance instance in instances)
+			{
+				instance.resetModified();
+			}
 		}
 
 		// @Override (from GCValue)
@@ -641,16 +654,16 @@ namespace DXMLBase.Gcv
 
             public override void insertValue(GCValue newValue, GCValue insertionPoint)
             {
-                // Each template edit is applied to the template list first and then copied into
-                // every existing instance, so instances always match the template.
-                base.insertValue(newValue, insertionPoint);
+                // Each template edit is mapped into every existing instance first, while the
+                // template still matches them, and then applied to the template list.
                 container._insertValueIntoInstances(newValue, insertionPoint);
+                base.insertValue(newValue, insertionPoint);
             }
             
             public override void replaceValue(GCValue newValue, GCValue oldValue)
             {
-                base.replaceValue(newValue, oldValue);
                 container._replaceValueInInstances(newValue, oldValue);
+                base.replaceValue(newValue, oldValue);
             }
 
             public override bool removeValue(String name)
@@ -665,12 +678,11 @@ namespace DXMLBase.Gcv
 
             public override bool removeValue(GCValue value_Renamed)
             {
-                if (base.removeValue(value_Renamed))
+                if (defsList.Contains(value_Renamed))
                 {
                     container._removeValueFromInstances(value_Renamed);
-                    return true;
                 }
-                return false;
+                return base.removeValue(value_Renamed);
             }
 
             internal virtual XmlElement toXml(XmlNode parent)
@@ -784,7 +796,7 @@ namespace DXMLBase.Gcv
 
 					while (sIt.MoveNext() && instIt.MoveNext()) 
 					{
-						if (instIt.Current == sIt.Current)
+						if (sIt.Current == sourceValue)
 						{
 							return instIt.Current;
 						}

@@ -68,7 +68,7 @@ namespace DXMLBase.Gcv
 			{
 				// Only the active value and the common fields are copied here; the children are
 				// copied by cloneCommon in GCParent.
-				GCSubordinates gcc = new GCSubordinates(activeValue, getOwner());
+				GCSubordinates gcc = new GCSubordinates(activeValue, null);
 				cloneCommon(gcc);
 				return gcc;
 			}
