@@ -161,9 +161,18 @@ namespace DXMLBase.Xds
 			return initParams;
 		}
 
+		/// <summary>
+		/// Appends and counts every report of the chain, and returns the first element appended.
+		/// </summary>
 		public XmlElement addStatus(XdsStatusReport status)
 		{
-			return _addStatus(status, true);
+			XmlElement top = null;
+			foreach (XdsStatusReport s in status.Chain) {
+				XmlElement elem = _addStatus(s, true);
+				if (top == null)
+					top = elem;
+			}
+			return top;
 		}
 
 		/// <summary>

@@ -170,8 +170,8 @@ namespace DXMLBase.Xds
         private OpType type;
         
         /// <summary>
-        /// Types not handled by the switch, such as Delete handled but Sync or Status not, throw
-        /// NotImplementedException rather than returning a plain XdsOperation.
+        /// Types without a wrapper of their own, such as Sync or Status, are returned as a plain
+        /// XdsOperation of that type.
         /// </summary>
         public static XdsOperation construct(XmlElement opElement)
         {
@@ -193,7 +193,7 @@ namespace DXMLBase.Xds
                 case OpType.CheckObjectPassword : return new XdsCheckObjectPassword(opElement);
                 case OpType.Custom: return new XdsCustomOperation(opElement);
             }
-            throw new NotImplementedException("need support for " + opType.ToString());
+            return new XdsOperation(opElement, opType);
         }
         
         public static XdsOperation construct(XmlElement parent, String namespaceURI, String tagName)

@@ -20,7 +20,7 @@ namespace DXMLBase.Xds
 		 * Constructs an XdsOutput from an existing XmlDocument or one loaded from
 		 * a file containing an Xds (so long as it has an <output> element).
 		 */
-		public XdsOutput(XmlDocument xdsDocument) : base(xdsDocument, "output", false)
+		public XdsOutput(XmlDocument xdsDocument) : base(xdsDocument, "output", true)
 		{
 		}
 		

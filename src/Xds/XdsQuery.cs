@@ -175,36 +175,45 @@ namespace DXMLBase.Xds
 		}
 
 		/// <summary>
-		/// True when no &lt;read-attr&gt; child has a non-empty attr-name. That includes the case
-		/// where there are no &lt;read-attr&gt; children at all.
+		/// True when there are &lt;read-attr&gt; children and none has a non-empty attr-name. With
+		/// no &lt;read-attr&gt; children at all, every attribute is read.
 		/// </summary>
 		public bool ReadNone
 		{
 			get {
+				bool any = false;
 				foreach (XdsReadAttr readAttr in ReadAttrs)
 					if (readAttr.AttrName.Length != 0)
 						return false;
-				return true;
+					else
+						any = true;
+				return any;
 			}
 			set {
 				// The children are copied into a list first because removing nodes while iterating
 				// over the live child list would skip some of them.
 				foreach (XdsReadAttr readAttr in new List<XdsReadAttr>(ReadAttrs))
-					this.XmlElement.RemoveChild(readAttr.XmlElement);
-				// Leaves exactly one <read-attr> with attr-name set to empty. The assigned value
-				// is ignored, so setting ReadNone to false also does this.
-				newReadAttr(string.Empty);
+					if (value || readAttr.AttrName.Length == 0)
+						this.XmlElement.RemoveChild(readAttr.XmlElement);
+				// True leaves exactly one <read-attr> with attr-name set to empty; false only
+				// removes that form.
+				if (value)
+					newReadAttr(string.Empty);
 			}
 		}
 
 		public bool ReadAll
 		{
-			// True whenever any <read-attr> child exists.
-			get { return XdsUtil.getFirstChildElementByTagName(this.XmlElement, XdsUtil.NULL_NAMESPACE, "read-attr") != null; }
+			// True when no <read-attr> child exists.
+			get { return XdsUtil.getFirstChildElementByTagName(this.XmlElement, XdsUtil.NULL_NAMESPACE, "read-attr") == null; }
 			set {
-				// Removes every <read-attr> child regardless of the assigned value.
-				foreach (XdsReadAttr readAttr in new List<XdsReadAttr>(ReadAttrs))
-					this.XmlElement.RemoveChild(readAttr.XmlElement);
+				// True removes every <read-attr> child; false writes the read-none form when all
+				// attributes would be read.
+				if (value)
+					foreach (XdsReadAttr readAttr in new List<XdsReadAttr>(ReadAttrs))
+						this.XmlElement.RemoveChild(readAttr.XmlElement);
+				else if (ReadAll)
+					newReadAttr(string.Empty);
 			}
 		}
 
@@ -212,12 +221,13 @@ namespace DXMLBase.Xds
 		{
 			get { return XdsUtil.getFirstChildElementByTagName(this.XmlElement, XdsUtil.NULL_NAMESPACE, "read-parent") != null; }
 			set {
-				// Only ever adds <read-parent>. Setting ReadParent to false never removes an
-				// existing one.
-				if (!ReadParent) {
+				// True adds <read-parent> if it is missing; false removes it.
+				if (value && !ReadParent) {
 					XmlElement elem = this.XmlElement.OwnerDocument.CreateElement("read-parent");
 					this.XmlElement.AppendChild(elem);
 				}
+				else if (!value && ReadParent)
+					this.XmlElement.RemoveChild(XdsUtil.getFirstChildElementByTagName(this.XmlElement, XdsUtil.NULL_NAMESPACE, "read-parent"));
 			}
 		}
 	}

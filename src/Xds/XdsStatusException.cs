@@ -39,8 +39,8 @@ namespace DXMLBase.Xds
 		}
 
 		/// <summary>
-		/// Unlike XdsStatusReport.Chain, this walks backward through prev links, from this
-		/// exception to the head of the chain.
+		/// Like XdsStatusReport.Chain, this walks forward through next links, from this exception
+		/// to the end of the chain.
 		/// </summary>
 		public IEnumerable<XdsStatusException> Chain
 		{
@@ -48,7 +48,7 @@ namespace DXMLBase.Xds
 				XdsStatusException current = this;
 				while (current != null) {
 					yield return current;
-					current = current.prev;
+					current = current.next;
 				}
 			}
 		}

@@ -83,8 +83,8 @@ namespace DXMLBase.Xds
 				// turned into an StatusReport object, and the tail end of
 				// its chain contains XdsStatusReport objects.
 				bool first = true;
-				// The exception's Chain walks prev links starting from itself, so the sub-reports
-				// come from the exceptions that were chained in front of it.
+				// The exception's Chain walks next links starting from itself, so the sub-reports
+				// come from the exceptions that were chained after it.
 				foreach (XdsStatusException e in ((XdsStatusException) exception).Chain) {
 					if (!first) {
 						XdsStatusReport subReport = new XdsStatusReport(e, eventID, type, false);

@@ -68,7 +68,7 @@ namespace DXMLBase.Xds
 				if (child.NodeType == XmlNodeType.Element &&
 						(anyNamespace || child.NamespaceURI.Equals(namespaceURI)) &&
 						(anyName || child.LocalName.Equals(localPart)) &&
-						((XmlElement) child).GetAttribute(attrNamespaceURI, attrLocalPart).Equals(attrValue))
+						((XmlElement) child).GetAttribute(attrLocalPart, attrNamespaceURI).Equals(attrValue))
 					return (XmlElement) child;
 			return null;
 		}

@@ -30,11 +30,12 @@ namespace DXMLBase.Xds
 			// Existing children are removed before new components are appended. Components from
 			// another document are imported, while components from this document are moved.
 			set {
+				// The components are taken first, since value may be derived lazily from this
+				// element's own children.
+				List<XdsComponent> components = new List<XdsComponent>(value);
 				XdsUtil.removeAllChildren(this.XmlElement);
 				XmlDocument document = this.XmlElement.OwnerDocument;
-				// If value is lazily derived from this element's own children, it is read after
-				// the removal above and yields nothing.
-				foreach (XdsComponent component in value)
+				foreach (XdsComponent component in components)
 				    if (document != component.XmlElement.OwnerDocument)
 					    this.XmlElement.AppendChild(document.ImportNode(component.XmlElement, true));
 					else

@@ -205,7 +205,7 @@ namespace DXMLBase.Xds
             {
                 // Returns a fresh object each time; changing it does not touch the XML until it is
                 // assigned back.
-                return new XdsReferentialValue(AssociationRef, Value);
+                return new XdsReferentialValue(AssociationRef, XmlElement.InnerText);
             }
 
             set
