@@ -75,7 +75,7 @@ namespace DXMLBase
 			}
 			get
 			{
-				return settings.Encoding.EncodingName;
+				return settings.Encoding.WebName;
 			}
 		}
 
@@ -187,6 +187,10 @@ namespace DXMLBase
 		public virtual void write()
 		{
 			XmlWriter xWriter = null;
+			// A fragment or a text node is no document, so it is checked as a fragment and gets no
+			// declaration.
+			bool isFragment = root is XmlDocumentFragment || root is XmlCharacterData;
+			settings.ConformanceLevel = isFragment ? ConformanceLevel.Fragment : ConformanceLevel.Document;
 
 			if (output is Stream)
 			{
@@ -203,7 +207,7 @@ namespace DXMLBase
 
 			// The declaration comes first; standalone="yes" is written only when Standalone is
 			// set, otherwise the attribute is left out.
-			if (!settings.OmitXmlDeclaration)
+			if (!settings.OmitXmlDeclaration && !isFragment)
 			{
 				if (standalone)
 				{
@@ -296,16 +300,16 @@ namespace DXMLBase
 				case System.Xml.XmlNodeType.Attribute:
 					{
 						XmlAttribute attr = (XmlAttribute)node;
-						// The escaped text is written back into the source node, so the caller's
-						// DOM is changed by writing it.
-						attr.Value = replaceInvalidChars(attr.Value);
-						attr.Prefix = replaceInvalidChars(attr.Prefix);
-						xWriter.WriteAttributeString(attr.Prefix, attr.LocalName, attr.NamespaceURI, attr.Value);
+						// The escaped text is written, and the source node is left unchanged.
+						xWriter.WriteAttributeString(replaceInvalidChars(attr.Prefix), attr.LocalName, attr.NamespaceURI, replaceInvalidChars(attr.Value));
 						break;
 					}
 				case System.Xml.XmlNodeType.Text:
-					node.Value = replaceInvalidChars(node.Value);
-					xWriter.WriteString(node.Value);
+					xWriter.WriteString(replaceInvalidChars(node.Value));
+					break;
+				case System.Xml.XmlNodeType.Whitespace:
+				case System.Xml.XmlNodeType.SignificantWhitespace:
+					xWriter.WriteWhitespace(node.Value);
 					break;
 				case System.Xml.XmlNodeType.CDATA:
 					xWriter.WriteCData(node.Value);

@@ -252,9 +252,8 @@ namespace DXMLBase
       {
         if (document == null) 
         {
-          // The null-document text goes through buildMessage here and again inside trace(String,
-          // int). This gives it the identifier and indent twice when either is set.
-          trace(buildMessage(nullDocumentMsg), level);
+          // The null-document text gets the identifier and indent in trace(String, int).
+          trace(nullDocumentMsg, level);
         }
         else 
         {

@@ -721,7 +721,7 @@ namespace DXMLBase
 			createLevels = ComponentCount;
 
 			// Find out how many components match
-			for (commonComponents = 0; commonComponents < commonLevels; commonComponents++)
+			for (commonComponents = 0; commonComponents < commonLevels && commonComponents < createLevels; commonComponents++)
 			{
 				if (matchComponent(this[commonComponents],
 					baseDN[commonComponents]) == false)
@@ -731,10 +731,10 @@ namespace DXMLBase
 			subLevels = commonLevels - commonComponents;
 			count = createLevels - commonComponents;
 
-			// When the whole base matches, one level is stepped back so the fragment starts at the
-			// last shared component; for base a/b and this a/b/c, the fragment starts at b with
-			// count 2.
-			if (subLevels == 0)
+			// When the whole base or the whole of this DN matches, one level is stepped back so the
+			// fragment starts at the last shared component; for base a/b and this a/b/c, the
+			// fragment starts at b with count 2, and for base a/b/c and this a/b it is "..\b".
+			if (subLevels == 0 || count == 0)
 			{
 				subLevels++;
 				count++;
@@ -947,7 +947,7 @@ namespace DXMLBase
 
 			// An empty root matches any DN only when it is a bare tree-name marker.
 			if (count2 == 0)
-				return root.HasTreeName;
+				return root.bHasTreeName;
 
 			// A DN is not its own ancestor; it needs at least one component more than the root.
 			if (count1 <= count2)
@@ -1117,10 +1117,8 @@ namespace DXMLBase
 			{
 				char c = d[ndx];
 
-				// Each delimiter char is used as an index into ILLEGAL_CHARS, so any char whose
-				// code is at or past the length of that string throws IndexOutOfRangeException
-				// instead of returning false.
-				if (ILLEGAL_CHARS[(int)c] != '\uFFFF' || delStr.IndexOf(c, ndx + 1) != -1)
+				// A delimiter may not be one of ILLEGAL_CHARS nor appear again later.
+				if (ILLEGAL_CHARS.IndexOf(c) != -1 || delStr.IndexOf(c, ndx + 1) != -1)
 				{
 					return false;
 				}

@@ -71,7 +71,7 @@ namespace DXMLBase.Xml
 
     public bool Equals(String rhs) 
     {
-      return uriCache.getString(this.namespace_number).Equals(rhs);
+      return uriCache.getString(this.namespace_number).Equals(rhs) || (this.namespace_number == NamespaceName.wildcard_number);
     }
 
     public virtual int CompareTo(Object rhs) 

@@ -307,7 +307,11 @@ namespace DXMLBase.Xml {
 		/// </summary>
 		public static bool isXmlWhitespace(String str) 
 		{
-			// The empty string counts as whitespace, because the loop body never runs.
+			// The S production needs at least one character.
+			if (str.Length < 1) 
+			{ 
+				return false; 
+			}
 			for (int i = 0; i < str.Length; i++) 
 			{
 				if (!XmlUtil.isXmlWhitespace(str[i])) 
@@ -389,7 +393,11 @@ namespace DXMLBase.Xml {
 			String S = str;
 			for (int i = 0; i < S.Length; i++) 
 			{
-				if (!(XmlCharDefs.isXmlChar(S[i]))) 
+				// A surrogate pair is tested as the one character it encodes.
+				int c = S[i];
+				if (char.IsSurrogatePair(S, i))
+					c = char.ConvertToUtf32(S[i], S[++i]);
+				if (!(XmlCharDefs.isXmlChar(c))) 
 				{
 					return false;
 				}
@@ -738,9 +746,9 @@ namespace DXMLBase.Xml {
 					{
 						++endPos;
 					}
-					// The cast to char keeps only the low 16 bits, so a reference above 0xFFFF
-					// does not decode to its real character. An empty digit run makes Parse throw.
-					unescapedXml.Append((char)int.Parse(rawString.Substring(refStart, endPos - refStart), parseType));
+					// The code point is converted whole, so a reference above 0xFFFF becomes a
+					// surrogate pair. An empty digit run makes Parse throw.
+					unescapedXml.Append(char.ConvertFromUtf32(int.Parse(rawString.Substring(refStart, endPos - refStart), parseType)));
 					refStart = endPos;
 				} 
 				else 
@@ -864,7 +872,7 @@ namespace DXMLBase.Xml {
 						return String.Empty;
 				}
 			} 
-			catch (IndexOutOfRangeException) 
+			catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentOutOfRangeException)
 			{
 				return String.Empty;
 			}
