@@ -48,9 +48,29 @@ namespace DXMLBase
 			else
 			{
 				// Other control characters become a hexadecimal character reference; for example
-				// 0x01 becomes "&#0001;".
-				return "&#" + ((int)match.Value[0]).ToString("X4") + ";";
+				// 0x01 becomes "&#x0001;".
+				return "&#x" + ((int)match.Value[0]).ToString("X4") + ";";
 			}
+		}
+
+		/// <summary>
+		/// Writes text with WriteString, but each reference that invalidChar_Replace makes is
+		/// written as it is, so the writer does not escape its ampersand.
+		/// </summary>
+		private void writeText(string data, XmlWriter xWriter)
+		{
+			int start = 0;
+			for (Match match = ControlChars.Value.Match(data); match.Success; match = match.NextMatch())
+			{
+				string replaced = invalidChar_Replace(match);
+				xWriter.WriteString(data.Substring(start, match.Index - start));
+				if (replaced == match.Value)
+					xWriter.WriteString(replaced);
+				else
+					xWriter.WriteRaw(replaced);
+				start = match.Index + 1;
+			}
+			xWriter.WriteString(data.Substring(start));
 		}
 
 		private string replaceInvalidChars(object data, MatchEvaluator replacer = null)
@@ -301,11 +321,13 @@ namespace DXMLBase
 					{
 						XmlAttribute attr = (XmlAttribute)node;
 						// The escaped text is written, and the source node is left unchanged.
-						xWriter.WriteAttributeString(replaceInvalidChars(attr.Prefix), attr.LocalName, attr.NamespaceURI, replaceInvalidChars(attr.Value));
+						xWriter.WriteStartAttribute(replaceInvalidChars(attr.Prefix), attr.LocalName, attr.NamespaceURI);
+						writeText(attr.Value, xWriter);
+						xWriter.WriteEndAttribute();
 						break;
 					}
 				case System.Xml.XmlNodeType.Text:
-					xWriter.WriteString(replaceInvalidChars(node.Value));
+					writeText(node.Value, xWriter);
 					break;
 				case System.Xml.XmlNodeType.Whitespace:
 				case System.Xml.XmlNodeType.SignificantWhitespace:

@@ -734,7 +734,8 @@ namespace DXMLBase
 			// When the whole base or the whole of this DN matches, one level is stepped back so the
 			// fragment starts at the last shared component; for base a/b and this a/b/c, the
 			// fragment starts at b with count 2, and for base a/b/c and this a/b it is "..\b".
-			if (subLevels == 0 || count == 0)
+			// Against an empty base nothing is shared, so the whole DN is kept.
+			if ((subLevels == 0 || count == 0) && commonComponents > 0)
 			{
 				subLevels++;
 				count++;

@@ -31,6 +31,7 @@ namespace DXMLBase.Tests
             Assert.Equal("b\\c", abc.getRelativeDN(a, D(XdsDN.SLASH_DELIMS)));
             Assert.Equal("..\\b", a.getRelativeDN(abc, D(XdsDN.SLASH_DELIMS)));
             Assert.Equal("..\\x", new XdsDN("a\\x", D(XdsDN.SLASH_DELIMS)).getRelativeDN(abc, D(XdsDN.SLASH_DELIMS)));
+            Assert.Equal("a\\b", a.getRelativeDN(new XdsDN("", D(XdsDN.SLASH_DELIMS)), D(XdsDN.SLASH_DELIMS)));
 
             Assert.True(abc.hasAncestor(a));
             Assert.False(a.hasAncestor(abc));
@@ -71,7 +72,7 @@ namespace DXMLBase.Tests
             Assert.False(XmlUtil.isXmlValid("bell \u0007"));
 
             Assert.Equal("a<b>\U0001F600&'\"", XmlUtil.replaceBuiltInEntities("a&lt;b&gt;&#x1F600;&amp;&apos;&quot;"));
-            Assert.Equal("A", XmlUtil.replaceBuiltInEntities("&#65;"));
+            Assert.Equal("AB", XmlUtil.replaceBuiltInEntities("&#65;&#x42"));
             Assert.Equal("a &lt; b &amp; c", XmlUtil.escape("a < b & c"));
 
             const string decl = "version=\"1.0\" standalone='yes'";
@@ -114,15 +115,15 @@ namespace DXMLBase.Tests
         {
             XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
             doc.LoadXml("<p xml:space=\"preserve\" a=\"x\"><b>a</b> <i>b</i></p>");
-            doc.DocumentElement.SetAttribute("ctl", "v\u0001");
+            doc.DocumentElement.SetAttribute("ctl", "v\u0001\t");
             doc.DocumentElement.AppendChild(doc.CreateTextNode("t\u0002"));
             string before = doc.OuterXml;
 
             string written = Write(doc);
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"utf-16\"?>", written);
             Assert.Contains("<b>a</b> <i>b</i>", written);
-            Assert.Contains("ctl=\"v&amp;#0001;\"", written);
-            Assert.Contains("t&amp;#0002;", written);
+            Assert.Contains("ctl=\"v&#x0001;&#x9;\"", written);
+            Assert.Contains("t&#x0002;", written);
             Assert.Equal(before, doc.OuterXml);
 
             Assert.Equal("<p", Write(doc, w => w.WriteDeclaration = false).Substring(0, 2));

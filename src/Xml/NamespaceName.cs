@@ -63,6 +63,8 @@ namespace DXMLBase.Xml
     /// </summary>
     public bool Equals(NamespaceName rhs) 
     {
+      if (((object)rhs) == null)
+        return false;
       return (((object)this) == ((object)rhs)
               || (this.namespace_number == rhs.namespace_number)
               || (this.namespace_number == NamespaceName.wildcard_number)

@@ -742,7 +742,7 @@ namespace DXMLBase.Xml {
 						parseType = NumberStyles.Integer;
 					}
 					int endPos = refStart;
-					while (validDigits.IndexOf(rawString[endPos]) != -1) 
+					while (endPos < rawString.Length && validDigits.IndexOf(rawString[endPos]) != -1) 
 					{
 						++endPos;
 					}
@@ -780,7 +780,7 @@ namespace DXMLBase.Xml {
 				}
 				// The ';' is optional for numeric references; digit parsing stops at the first
 				// character that is not a digit.
-				if (rawString[refStart] == ';') 
+				if (refStart < rawString.Length && rawString[refStart] == ';') 
 				{
 					++refStart;
 				}
