@@ -132,17 +132,18 @@ namespace DXMLBase.Tests
         [Fact]
         public void ShimParamsResolveReferences()
         {
-            byte[] bytes = Encoding.UTF8.GetBytes("<configuration-values><definitions>" + Def("host", value: "example") +
-                "<gcv-ref name=\"port-value\" driver-param-name=\"port\"/>" +
+            byte[] bytes = Encoding.UTF8.GetBytes("<configuration-values><definitions>" +
                 "<definition name=\"names\" type=\"list\" display-name=\"names\"><value><item>x</item><item>y</item></value></definition>" +
+                Def("host", value: "example") + "<gcv-ref name=\"port-value\" driver-param-name=\"port\"/>" +
                 "</definitions></configuration-values>");
             Resolver resolver = new Resolver { From = Load(Def("port-value", "integer", "389")) };
 
             XmlDocument doc = new XmlDocument();
             doc.AppendChild(doc.CreateElement("shim-params"));
-            ShimParams.constructShimParams(bytes).toShimInitParams(doc.DocumentElement, resolver);
-            Assert.Equal("<shim-params><host display-name=\"host\">example</host><port display-name=\"port-value\">389</port>" +
-                "<names display-name=\"names\">x</names><names display-name=\"names\">y</names></shim-params>", doc.OuterXml);
+            XmlElement first = ShimParams.constructShimParams(bytes).toShimInitParams(doc.DocumentElement, resolver);
+            Assert.Equal("<shim-params><names display-name=\"names\">x</names><names display-name=\"names\">y</names>" +
+                "<host display-name=\"host\">example</host><port display-name=\"port-value\">389</port></shim-params>", doc.OuterXml);
+            Assert.Same(doc.DocumentElement.FirstChild, first);
 
             ShimParams shim = ShimParams.constructShimParams(bytes);
             XmlElement converted = shim.convertReferences(new XmlDocument(), resolver);

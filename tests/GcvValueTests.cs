@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Xml;
@@ -135,6 +136,9 @@ namespace DXMLBase.Tests
             Assert.Equal(new[] { "", "a", "" }, list.Items);
             list.Value = list.Value;
             Assert.Equal(new[] { "", "a", "" }, list.Items);
+            list.Separator = "";
+            list.Value = "a;b";
+            Assert.Equal(new[] { "a;b" }, list.Items);
 
             GCEnumValue clone = (GCEnumValue) defs.getValue("e").cloneValue("e2");
             Assert.Equal("c", clone.Value);
@@ -146,6 +150,22 @@ namespace DXMLBase.Tests
             Value<GCRealValue>(defs, "r1").RealValue = 2.5;
             Assert.True(defs.hasBeenModified());
             Assert.Equal("2.5", defs.getValue("r1").Value);
+
+            GCRealValue real = Value<GCRealValue>(defs, "r2");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                real.Value = "1.5";
+                Assert.Equal(1.5, real.RealValue);
+                Assert.Equal("1.5", real.Value);
+                real.RealValue = 1e30;
+                Assert.Equal("1000000000000000019884624838656", real.Value);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -256,6 +256,7 @@ namespace DXMLBase.Gcv
                 throw new GCVArgumentException(GCVArgumentException.INSERTION_POINT_MESSAGE);
             }
             // The old value is taken out of this list only, so that the new value may reuse its name.
+            bool wasModified = modified;
             defsList.RemoveAt(index);
             removeName(oldValue);
             oldValue.setOwner(null);
@@ -266,6 +267,7 @@ namespace DXMLBase.Gcv
                 defsList.Insert(index, oldValue);
                 addName(oldValue);
                 oldValue.setOwner(this);
+                modified = wasModified;
                 throw new GCVArgumentException(GCVArgumentException.HIDDEN_DUPLICATE_NAME_MESSAGE, newValue);
             }
 

@@ -83,7 +83,8 @@ namespace DXMLBase.Gcv
                 int pos = 0;
                 while (pos < slen)
                 {
-                    if ((slen - pos) >= separatorLen)
+                    // An empty separator matches nowhere, so the whole text is one item.
+                    if (separatorLen > 0 && (slen - pos) >= separatorLen)
                     {
                         // The substring length works out to separatorLen; the outer check ensures
                         // it stays within the string.

@@ -302,17 +302,19 @@ namespace DXMLBase.Gcv
 
         private static String getStringValue(double number)
         {
-            // Whole numbers are written without a decimal part, for example 5.0 becomes "5";
-            // others use the round-trip form, so 2.75 stays "2.75" and 0.04 stays "0.04".
-            return (System.Math.Floor(number) == number) ? new decimal(number).ToString("0") : number.ToString("R");
+            // Whole numbers are written in full without a decimal part, for example 5.0 becomes
+            // "5"; others use the round-trip form, so 2.75 stays "2.75" and 0.04 stays "0.04".
+            // Both use the invariant culture, whose decimal mark is the dot.
+            return (System.Math.Floor(number) == number) ? new System.Numerics.BigInteger(number).ToString(System.Globalization.CultureInfo.InvariantCulture) : number.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		private static double convertToNumber(String str)
 		{
             try 
             {
-                // double.Parse uses the current culture; any failure is mapped to NaN.
-                return double.Parse(str);
+                // double.Parse reads the dot form of the invariant culture; any failure is mapped
+                // to NaN.
+                return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 			} 
             catch
             {

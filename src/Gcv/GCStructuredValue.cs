@@ -612,7 +612,7 @@ namespace DXMLBase.Gcv
                         template.MaxCount = Int32.Parse(attrValue);
 					}
 				}
-				catch (System.FormatException)
+				catch (Exception e) when (e is FormatException || e is OverflowException)
 				{
 					throw new GCVArgumentException(GCVException.IAE_BAD_RANGE_SPEC);
 				}

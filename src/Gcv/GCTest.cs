@@ -130,7 +130,7 @@ namespace DXMLBase.Gcv
      */
     private static XmlDocument parseFromFile(string filename)
     {
-        XmlReader  reader = XmlReader.Create("file://" + new FileInfo(filename).FullName);
+        using XmlReader  reader = XmlReader.Create("file://" + new FileInfo(filename).FullName);
         XmlDocument doc = new XmlDocument();
         doc.Load(reader);
         return doc;
@@ -1345,8 +1345,10 @@ namespace DXMLBase.Gcv
             foreach (GCValue.XmlItem item in value.XmlItems)
             {
                 Console.Out.WriteLine("item " + (j++) + ": " + item);
-                if (item is GCValue.ProcessingInstruction) {
-                    ((GCValue.ProcessingInstruction) item).Target.Equals("target2");
+                // Each processing instruction keeps its target and place: item 1 is target1 and
+                // item 2 is target2.
+                if (item is GCValue.ProcessingInstruction && !((GCValue.ProcessingInstruction) item).Target.Equals("target" + (j - 1))) {
+                    Console.Error.WriteLine("BAD: testPIs: processing instruction target not kept");
                 }
             }
             j = 1;

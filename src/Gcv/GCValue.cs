@@ -924,9 +924,6 @@ public abstract class GCValue : IConfigElement
 			definition.SetAttribute(GCVDtd.ATTR_MANDATORY, null, GCVDtd.VAL_TRUE);
 		}
 
-		// Process XML items
-		addXmlItems(definition);
-
 		// Process description
 		if (description != null)
 		{
@@ -941,6 +938,9 @@ public abstract class GCValue : IConfigElement
 		
 		// Process type specific XML.
 		addTypeXml(definition);
+
+		// Process XML items, which follow the type specific definition
+		addXmlItems(definition);
 
 		return definition;
 	}

@@ -117,6 +117,7 @@ namespace DXMLBase.Gcv {
 						curElement.AppendChild(doc.CreateTextNode(curItem));
 						curElement.SetAttribute("display-name", null, curValue.DisplayName);
 						parent.AppendChild(curElement);
+						if (first == null) first = curElement;
 					}
 				}
 				else
@@ -130,6 +131,7 @@ namespace DXMLBase.Gcv {
 						curElement.AppendChild(doc.CreateTextNode(curChild.Value));
 						curElement.SetAttribute("display-name", null, curChild.DisplayName);
 						parent.AppendChild(curElement);
+						if (first == null) first = curElement;
 					}
 				}
 				else {
