@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Numerics;
 using System.Xml;
 using DXMLBase.Xds;
 using DXMLBase.Xml;
@@ -305,7 +307,7 @@ namespace DXMLBase.Gcv
             // Whole numbers are written in full without a decimal part, for example 5.0 becomes
             // "5"; others use the round-trip form, so 2.75 stays "2.75" and 0.04 stays "0.04".
             // Both use the invariant culture, whose decimal mark is the dot.
-            return (System.Math.Floor(number) == number) ? new System.Numerics.BigInteger(number).ToString(System.Globalization.CultureInfo.InvariantCulture) : number.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+            return (System.Math.Floor(number) == number) ? new BigInteger(number).ToString(CultureInfo.InvariantCulture) : number.ToString("R", CultureInfo.InvariantCulture);
 		}
 
 		private static double convertToNumber(String str)
@@ -314,7 +316,7 @@ namespace DXMLBase.Gcv
             {
                 // double.Parse reads the dot form of the invariant culture; any failure is mapped
                 // to NaN.
-                return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+                return double.Parse(str, CultureInfo.InvariantCulture);
 			} 
             catch
             {
