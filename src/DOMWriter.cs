@@ -214,7 +214,7 @@ namespace DXMLBase
 
 			if (output is Stream)
 			{
-				xWriter = XmlWriter.Create(((Stream)output), settings);
+				xWriter = XmlWriter.Create((Stream)output, settings);
 			}
 			else if (output is TextWriter)
 			{
@@ -250,7 +250,7 @@ namespace DXMLBase
 			XmlDocumentType doctype = node.DocumentType;
 			XmlNode child = node.FirstChild;
 
-			while (child != null && Convert.ToInt16(child.NodeType) != (short)System.Xml.XmlNodeType.Element)
+			while (child != null && child.NodeType != System.Xml.XmlNodeType.Element)
 			{
 				child = child.NextSibling;
 			}

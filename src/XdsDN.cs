@@ -1114,7 +1114,7 @@ namespace DXMLBase
 			// When the relative and component delimiters are equal, the check starts at the
 			// component delimiter so that their equality does not fail it; with "00.\\+=*'" the
 			// scan runs from index 2 because '.' and '\\' differ.
-			for (int ndx = (d[DI_REL] == d[DI_RDN] ? 3 : DI_REL); ndx < DI_SIZE; ndx++)
+			for (int ndx = (d[DI_REL] == d[DI_RDN] ? DI_RDN : DI_REL); ndx < DI_SIZE; ndx++)
 			{
 				char c = d[ndx];
 

@@ -63,9 +63,9 @@ namespace DXMLBase.Xml
     /// </summary>
     public bool Equals(NamespaceName rhs) 
     {
-      if (((object)rhs) == null)
+      if (rhs == null)
         return false;
-      return (((object)this) == ((object)rhs)
+      return (this == rhs
               || (this.namespace_number == rhs.namespace_number)
               || (this.namespace_number == NamespaceName.wildcard_number)
               || (rhs.namespace_number == NamespaceName.wildcard_number));

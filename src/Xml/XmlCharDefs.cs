@@ -24,33 +24,33 @@ namespace DXMLBase.Xml
     public static bool isXmlLetter(char c) 
     {
       // Every char value indexes charFlags directly, since the array has 0x10000 entries.
-      return ((charFlags[(int)c] & IS_LETTER) != 0);
+      return ((charFlags[c] & IS_LETTER) != 0);
     }
 
 
     public static bool isXmlDigit(char c) 
     {
-      return ((charFlags[(int)c] & IS_DIGIT) != 0);
+      return ((charFlags[c] & IS_DIGIT) != 0);
     }
 
 
     public static bool isXmlCombiningChar(char c) 
     {
-      return ((charFlags[(int)c] & IS_COMBINING_CHAR) != 0);
+      return ((charFlags[c] & IS_COMBINING_CHAR) != 0);
     }
 
 
     public static bool isXmlExtenderChar(char c) 
     {
-      return ((charFlags[(int)c] & IS_EXTENDER) != 0);
+      return ((charFlags[c] & IS_EXTENDER) != 0);
     }
 
     public static bool isXmlNameChar(char c) 
     {
       // The colon is accepted as a name character, so names are not checked for namespace form
       // here.
-      return (((charFlags[(int)c] & IS_LETTER) != 0)         ||
-            ((charFlags[(int)c] & IS_DIGIT) != 0)          ||
+      return (((charFlags[c] & IS_LETTER) != 0)         ||
+            ((charFlags[c] & IS_DIGIT) != 0)          ||
             (c == '.')                                     ||
             (c == '-')                                     ||
             (c == '_')                                     ||
@@ -435,7 +435,7 @@ namespace DXMLBase.Xml
          (char)0xA4B,(char)0xA4D,     
          (char)0xA70,(char)0xA71,
          (char)0xA81,(char)0xA83,
-         (char)0xABC,(char)'\xABC',       
+         (char)0xABC,(char)0xABC,       
          (char)0xABE,(char)0xAC5,     
          (char)0xAC7,(char)0xAC9,     
          (char)0xACB,(char)0xACD,     

@@ -390,13 +390,12 @@ namespace DXMLBase.Xml {
 		/// <returns>True if the string does not contain non-allowable XML characters.</returns>
 		public static bool isXmlValid(String str) 
 		{
-			String S = str;
-			for (int i = 0; i < S.Length; i++) 
+			for (int i = 0; i < str.Length; i++) 
 			{
 				// A surrogate pair is tested as the one character it encodes.
-				int c = S[i];
-				if (char.IsSurrogatePair(S, i))
-					c = char.ConvertToUtf32(S[i], S[++i]);
+				int c = str[i];
+				if (char.IsSurrogatePair(str, i))
+					c = char.ConvertToUtf32(str[i], str[++i]);
 				if (!(XmlCharDefs.isXmlChar(c))) 
 				{
 					return false;
@@ -470,7 +469,7 @@ namespace DXMLBase.Xml {
 					strBuf.Append(numericValue.ToString("x"));
 					strBuf.Append(';');
 				} 
-				else if (character < 0x20 && !isXmlWhitespace((char)character))
+				else if (character < 0x20 && !isXmlWhitespace(character))
 				{
 					strBuf.Append("&#x");
 					// Control characters other than TAB, CR and LF are written as 0xF8FF minus the
@@ -511,13 +510,13 @@ namespace DXMLBase.Xml {
 						char next = text[++lengthToProcess];
 						int numericValue = (((character - 0xD800) << 10) + (next - 0xDC00)) + 0x10000;
 						stream.Write("&#x");
-						stream.Write(((int)numericValue).ToString("x"));
+						stream.Write(numericValue.ToString("x"));
 						stream.Write(';');
 					} 
 					else if ((character < 0x20) && (isXmlWhitespace(character) == false))
 					{
 						stream.Write("&#x");
-						stream.Write((0xF8FF - (int)character).ToString("x"));
+						stream.Write((0xF8FF - character).ToString("x"));
 						stream.Write(';');
 					} 
 					else 
@@ -539,7 +538,7 @@ namespace DXMLBase.Xml {
 				{
 					stream.Write("&#x");
 					int c = e.CharUnknown;
-					stream.Write(((int)c).ToString("x"));
+					stream.Write(c.ToString("x"));
 					stream.Write(';');
 					// Steps over one char for a BMP character and two for a character reported
 					// outside the BMP.
@@ -567,13 +566,13 @@ namespace DXMLBase.Xml {
 						char next = text[++lengthToProcess];
 						int numericValue = (((character - 0xD800) << 10) + (next - 0xDC00)) + 0x10000;
 						stream.Write("&#x");
-						stream.Write(((int)numericValue).ToString("x"));
+						stream.Write(numericValue.ToString("x"));
 						stream.Write(';');
 					} 
 					else if ((character < 0x20) && (isXmlWhitespace(character) == false))
 					{
 						stream.Write("&#x");
-						stream.Write((0xF8FF - (int)character).ToString("x"));
+						stream.Write((0xF8FF - character).ToString("x"));
 						stream.Write(';');
 					} 
 					else 
@@ -586,7 +585,7 @@ namespace DXMLBase.Xml {
 				{
 					stream.Write("&#x");
 					int c = e.CharUnknown;
-					stream.Write(((int)c).ToString("x"));
+					stream.Write(c.ToString("x"));
 					stream.Write(';');
 					lengthToProcess += ((c < 0xFFFF) ? 1 : 2);
 				}
@@ -683,7 +682,7 @@ namespace DXMLBase.Xml {
 					{
 						c = 0xF8FF - c;
 					}
-					stream.Write(((int)c).ToString("x"));
+					stream.Write(c.ToString("x"));
 					stream.Write(';');
 					lengthToProcess += ((c < 0xFFFF) ? 1 : 2);
 					// If the control character was the last one, the method stops here, so no
