@@ -21,7 +21,7 @@ namespace DXMLBase.Xds
 		/// <summary>
 		/// The operation type is fixed to CheckObjectPassword by this constructor.
 		/// </summary>
-		internal XdsCheckObjectPassword(XmlElement XdsCheckObjectPassword) : base(XdsCheckObjectPassword, OpType.CheckObjectPassword)
+		internal XdsCheckObjectPassword(XmlElement xdsCheckObjectPassword) : base(xdsCheckObjectPassword, OpType.CheckObjectPassword)
 		{
 		}
 

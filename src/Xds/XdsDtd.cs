@@ -241,9 +241,9 @@ namespace DXMLBase.Xds
 	    {
 		    // Make a couple of new elements
 		    XmlElement xdsDoc = createXdsDocument();
-		    XmlElement output = xdsDoc.OwnerDocument.CreateElement(TAG_INPUT);
-		    xdsDoc.AppendChild(output);
-		    return output;
+		    XmlElement input = xdsDoc.OwnerDocument.CreateElement(TAG_INPUT);
+		    xdsDoc.AppendChild(input);
+		    return input;
 	    }
 
 	    /// <summary>
@@ -298,18 +298,18 @@ namespace DXMLBase.Xds
                 // Tag value contents MUST be the current minimum activation level as a whole number (i.e. "200")
 
 
-                foreach (SupportedFeature messageSupport in features)
+                foreach (SupportedFeature feature in features)
                 {
                     identElement = doc.CreateElement(TAG_ATTR);
                     instanceElement.AppendChild(identElement);
                     // attr-name attribute value MUST be driver message level supported ("subscriber-options", "update", "query-schema", "query", "sync", etc...
-                    identElement.SetAttribute(ATTR_ATTR_NAME, messageSupport.featureName);
+                    identElement.SetAttribute(ATTR_ATTR_NAME, feature.featureName);
                     valueElement = doc.CreateElement(TAG_VALUE);
                     identElement.AppendChild(valueElement);
                     valueElement.SetAttribute(ATTR_TYPE, VAL_STATE);
                     // A feature is written as the literal text "true" or "false", never in any
                     // other form.
-                    identText = doc.CreateTextNode(messageSupport.supported ? VAL_TRUE : VAL_FALSE);
+                    identText = doc.CreateTextNode(feature.supported ? VAL_TRUE : VAL_FALSE);
                     valueElement.AppendChild(identText);
                     // Tag value contents MUST be "true" or "false".
                 }

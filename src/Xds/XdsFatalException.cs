@@ -10,8 +10,7 @@ namespace DXMLBase.Xds
 	public class XdsFatalException : XdsStatusException
 	{
 		/// <summary>
-		/// This constant matches the level passed to the base constructors but is not itself read
-		/// by the shown code.
+		/// This constant matches the level passed to the base constructors but is not itself read.
 		/// </summary>
 		private const XdsStatusReport.LevelValue THIS_CLASS_LEVEL = XdsStatusReport.LevelValue.FATAL;
 

@@ -109,10 +109,10 @@ namespace DXMLBase.Xds
             get
             {
                 // there should be a single subscriber-options content element
-                XmlElement driverOptions = XdsUtil.getFirstChildElementByTagName(XmlElement, XdsUtil.NULL_NAMESPACE, XdsDtd.TAG_SUBSCRIBER_OPTIONS);
-                if (driverOptions != null)
+                XmlElement subscriberOptions = XdsUtil.getFirstChildElementByTagName(XmlElement, XdsUtil.NULL_NAMESPACE, XdsDtd.TAG_SUBSCRIBER_OPTIONS);
+                if (subscriberOptions != null)
                 {
-                    return new XdsSubscriberOptions(driverOptions);
+                    return new XdsSubscriberOptions(subscriberOptions);
                 }
                 return null;
             }
@@ -131,9 +131,9 @@ namespace DXMLBase.Xds
             }
             else
             {
-                XmlElement newDriverOptions = XmlElement.OwnerDocument.CreateElement(XdsDtd.TAG_SUBSCRIBER_OPTIONS);
-                XmlElement.AppendChild(newDriverOptions);
-                existingSubscriberOptions = new XdsSubscriberOptions(newDriverOptions);
+                XmlElement newSubscriberOptions = XmlElement.OwnerDocument.CreateElement(XdsDtd.TAG_SUBSCRIBER_OPTIONS);
+                XmlElement.AppendChild(newSubscriberOptions);
+                existingSubscriberOptions = new XdsSubscriberOptions(newSubscriberOptions);
             }
             return existingSubscriberOptions;
         }
@@ -144,10 +144,10 @@ namespace DXMLBase.Xds
             get
             {
                 // there should be a single publisher-options content element
-                XmlElement driverOptions = XdsUtil.getFirstChildElementByTagName(XmlElement, XdsUtil.NULL_NAMESPACE, XdsDtd.TAG_PUBLISHER_OPTIONS);
-                if (driverOptions != null)
+                XmlElement publisherOptions = XdsUtil.getFirstChildElementByTagName(XmlElement, XdsUtil.NULL_NAMESPACE, XdsDtd.TAG_PUBLISHER_OPTIONS);
+                if (publisherOptions != null)
                 {
-                    return new XdsPublisherOptions(driverOptions);
+                    return new XdsPublisherOptions(publisherOptions);
                 }
                 return null;
             }
@@ -166,9 +166,9 @@ namespace DXMLBase.Xds
             }
             else
             {
-                XmlElement newDriverOptions = XmlElement.OwnerDocument.CreateElement(XdsDtd.TAG_PUBLISHER_OPTIONS);
-                XmlElement.AppendChild(newDriverOptions);
-                existingPublisherOptions = new XdsPublisherOptions(newDriverOptions);
+                XmlElement newPublisherOptions = XmlElement.OwnerDocument.CreateElement(XdsDtd.TAG_PUBLISHER_OPTIONS);
+                XmlElement.AppendChild(newPublisherOptions);
+                existingPublisherOptions = new XdsPublisherOptions(newPublisherOptions);
             }
             return existingPublisherOptions;
         }

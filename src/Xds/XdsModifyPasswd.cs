@@ -7,7 +7,7 @@ namespace DXMLBase.Xds
     public class XdsModifyPasswd : XdsOperation
     {
 
-        internal XdsModifyPasswd(XmlElement XdsModifyPasswd) : base(XdsModifyPasswd, OpType.ModifyPassword)
+        internal XdsModifyPasswd(XmlElement xdsModifyPasswd) : base(xdsModifyPasswd, OpType.ModifyPassword)
         {
         }
 

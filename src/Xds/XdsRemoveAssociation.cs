@@ -7,8 +7,8 @@ namespace DXMLBase.Xds
 	/// </summary>
 	public class XdsRemoveAssociation : XdsOperation
 	{
-		internal XdsRemoveAssociation(XmlElement XdsRemoveAssociation)
-			: base(XdsRemoveAssociation, OpType.RemoveAssociation)
+		internal XdsRemoveAssociation(XmlElement xdsRemoveAssociation)
+			: base(xdsRemoveAssociation, OpType.RemoveAssociation)
 		{
 		}
 

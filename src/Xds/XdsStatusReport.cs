@@ -43,7 +43,7 @@ namespace DXMLBase.Xds
 		XdsStatusReport next;
 		XdsStatusReport prev;
 
-		private XdsStatusReport() : this(LevelValue.SUCCESS, (string) null, (string) null, (string) null)
+		private XdsStatusReport() : this(LevelValue.SUCCESS, (string) null, null, null)
 		{
 		}
 

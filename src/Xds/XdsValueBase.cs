@@ -180,7 +180,7 @@ namespace DXMLBase.Xds
                 {
                     return Convert.FromBase64String(Value);
                 }
-                catch (Exception caughtEx)
+                catch (Exception)
                 {
                     // Malformed base64 yields an empty array, not an exception, so callers cannot
                     // tell bad data from an empty value.
@@ -266,7 +266,7 @@ namespace DXMLBase.Xds
                 // null key also lands there.
                 return stringToContentType[stringValue];
             }
-            catch (Exception caughtEx)
+            catch (Exception)
             {
                 return ContentType.String;
             }
@@ -280,7 +280,7 @@ namespace DXMLBase.Xds
                 // "string".
                 return contentTypeToString[(int)contentType];
             }
-            catch (Exception caughtEx)
+            catch (Exception)
             {
                 return "string";
             }
@@ -293,7 +293,7 @@ namespace DXMLBase.Xds
                 // Non-numeric, empty or out-of-range text all read as 0, the same as a real zero.
                 return int.Parse(this.Value);
             }
-            catch (Exception caughtEx)
+            catch (Exception)
             {
                 return 0;
             }
