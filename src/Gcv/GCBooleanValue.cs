@@ -118,11 +118,11 @@ namespace DXMLBase.Gcv
 		{
 			if (value == null)
 			{
-				throw new GCValueParseException(1, this);
+				throw new GCValueParseException(GCValueParseException.NO_TEXT_MESSAGE, this);
 			}
 			else if (!value.Equals("true") && !value.Equals("false"))
 			{
-				throw new GCValueParseException(3, this);
+				throw new GCValueParseException(GCValueParseException.INVALID_TEXT_MESSAGE, this);
 			}
 		}
 		

@@ -112,7 +112,7 @@ namespace DXMLBase.Gcv
 				// the DN_TYPES and DN_DELIMS index reads in range.
 				if (value < DnType.DN_TYPE_LDAP || value > DnType.DN_TYPE_CUSTOM)
 				{
-					throw new GCVArgumentException(17);
+					throw new GCVArgumentException(GCVException.ERR_BAD_DN_FORMAT);
 				}
 				
 				// Set the modified value
@@ -161,7 +161,7 @@ namespace DXMLBase.Gcv
 			{
 				if (value == null || value.Length < MIN_DELIMS_LENGTH)
 				{
-					throw new GCVArgumentException(18);
+					throw new GCVArgumentException(GCVException.ERR_BAD_DN_DELIMS);
 				}
 				
 				// Calculate the new posibles before setting the values
@@ -191,7 +191,7 @@ namespace DXMLBase.Gcv
 			{
 				if (value < DnSpace.DN_SPACE_UNSPECIFIED || value > DnSpace.DN_SPACE_APPLICATION)
 				{
-					throw new GCVArgumentException(33);
+					throw new GCVArgumentException(GCVException.ERR_BAD_DN_SPACE);
 				}
 				
 				// Set the modified value
@@ -226,7 +226,7 @@ namespace DXMLBase.Gcv
 			}
 			else
 			{
-				throw new GCVArgumentException(17);
+				throw new GCVArgumentException(GCVException.ERR_BAD_DN_FORMAT);
 			}
 			
 			// Initialize the dn-space attribute
@@ -271,19 +271,19 @@ namespace DXMLBase.Gcv
 			}
 		}
 
-		public override void  parseValue(string value_Renamed)
+		public override void  parseValue(string value)
 		{
-			if (value_Renamed == null || value_Renamed.Length == 0)
+			if (value == null || value.Length == 0)
 			{
 				// Set to a null value
 				return ;
 			}
 			
 			// Use the DN class to parse out the canonicalized value
-			XdsDN dn = new XdsDN(value_Renamed, Delims.ToCharArray());
-			if (dn.ParseErr != 0)
+			XdsDN dn = new XdsDN(value, Delims.ToCharArray());
+			if (dn.ParseErr != XdsDN.ERR_NONE)
 			{
-				throw new GCValueParseException(2, this);
+				throw new GCValueParseException(GCValueParseException.INVALID_CHAR_MESSAGE, this);
 			}
 		}
 		
@@ -358,7 +358,7 @@ namespace DXMLBase.Gcv
 					// Will thrown an exception if the value is no longer valid
 					parseValue(Value);
 				}
-				catch (GCVException gcvEx)
+				catch (GCVException)
 				{
 					// Invalidated the dn value, clear the value
 					dnValue = "";

@@ -98,7 +98,7 @@ namespace DXMLBase.Gcv
 				// All load failures, including bad XML and the errors raised in
 				// construct(XmlNode,...), are rewrapped as code 24 with the original type and
 				// message.
-				throw new GCVXmlParseException(24, new object[]{ e.GetType().ToString() + " " + e.Message });
+				throw new GCVXmlParseException(GCVException.ERR_BAD_XML, new object[]{ e.GetType().ToString() + " " + e.Message });
 			}
 		}
 
@@ -156,18 +156,18 @@ namespace DXMLBase.Gcv
 			}
 			if (cvElement == null)
 			{
-				throw new GCVXmlParseException(21, cvElement);
+				throw new GCVXmlParseException(GCVException.ERR_MISSING_DOCUMENT_ELEMENT, cvElement);
 			}
 			// GetElementsByTagName searches all descendants, so a nested definitions element also
 			// counts toward the exactly-one rule.
 			XmlNodeList definitionsNodeList = cvElement.GetElementsByTagName("definitions", XmlUtil.NULL_NAMESPACE);
 			if (definitionsNodeList.Count == 0)
 			{
-				throw new GCVXmlParseException(22, cvElement);
+				throw new GCVXmlParseException(GCVException.ERR_MISSING_DEFINITIONS_ELEMENT, cvElement);
 			}
 			else if (definitionsNodeList.Count > 1)
 			{
-				throw new GCVXmlParseException(23, cvElement);
+				throw new GCVXmlParseException(GCVException.ERR_MULTIPLE_DEFINITIONS_ELEMENT, cvElement);
 			}
 			return (GCDefinitions) GCList._construct((XmlElement) definitionsNodeList.Item(0), definitions);
 		}
@@ -259,22 +259,22 @@ namespace DXMLBase.Gcv
 				// next is taken before processing because applyTextNode can replace the current
 				// node, which would break NextSibling.
 				next = target.NextSibling;
-				switch (Convert.ToInt16(target.NodeType))
+				switch (target.NodeType)
 				{
 					
-					case (int) XmlNodeType.Element:
+					case XmlNodeType.Element:
 						
 						// process
 						applied = applyElement((XmlElement) target) || applied;
 
 						break;
-					case (int) XmlNodeType.Text:
+					case XmlNodeType.Text:
 						
 						// process
 						applied = applyTextNode((XmlText) target) || applied;
 						
 						break;
-					case (int) XmlNodeType.ProcessingInstruction:
+					case XmlNodeType.ProcessingInstruction:
 
 						applied = applyProcessingInstruction((XmlProcessingInstruction) target) || applied;
 						
@@ -285,7 +285,7 @@ namespace DXMLBase.Gcv
 				{
 					// Children are visited after the node itself, so elements inserted by a text
 					// replacement are also scanned.
-					applied = apply((XmlNode) target.FirstChild) || applied;
+					applied = apply(target.FirstChild) || applied;
 				}
 			}
 			return applied;
@@ -302,12 +302,10 @@ namespace DXMLBase.Gcv
 			// changed in place, so the count stays the same.
 			while ((toAttr = (XmlAttribute) map.Item(pos++)) != null)
 			{
-                int pos2;
                 string value = toAttr.Value;
                 int start = value.IndexOf('~');
-                pos2 = start;
                 // A lone "~" is left alone, so "a~b" is not touched.
-                if (start != -1 && value.IndexOf('~', pos2 + 1) != -1)
+                if (start != -1 && value.IndexOf('~', start + 1) != -1)
 				{
 					String str = getReplacementString(toAttr, value, false);
 					if (str != null)
@@ -323,17 +321,15 @@ namespace DXMLBase.Gcv
 		/// </summary>
 		private bool applyTextNode(XmlText text)
 		{
-            int pos;
             string value = text.Data;
             int start = value.IndexOf('~');
-            pos = start;
-            if (start != -1 && value.IndexOf('~', pos + 1) != -1)
+            if (start != -1 && value.IndexOf('~', start + 1) != -1)
 		   {
 			  // decide to replace this global with the corresponding replacement tag,
 			  // or to fully expand the attribute. replacement tag insertion only happens
 			  // during text element processing because an xds:value tag is allowed to
 			  // exist as a text node child of an attribute.
-			  bool useRef = (text.ParentNode != null && Convert.ToInt16(text.ParentNode.NodeType) == (int) XmlNodeType.Element);
+			  bool useRef = (text.ParentNode != null && text.ParentNode.NodeType == XmlNodeType.Element);
 			  String str = getReplacementString(text, value, useRef);
 			  if (str != null)
 			  {
@@ -460,7 +456,7 @@ namespace DXMLBase.Gcv
             // create a 64 character wider string builder for replacement
             StringBuilder buffer = new StringBuilder(data.Length +64);
             char[] dataChars = data.ToCharArray();
-            int tokenBuffering = -1;
+            int tokenStart = -1;
             int lastPos = 0;
             int pos = 0;
             while (pos < dataChars.Length)
@@ -476,7 +472,7 @@ namespace DXMLBase.Gcv
                     buffer.Append(dataChars, (lastPos), (dataChars.Length) - (lastPos));
                 }
                     // handle escapes
-                else if (pos < dataChars.Length - 1 && tokenBuffering == -1 && dataChars[pos + 1] == TOKEN_DELIM)
+                else if (pos < dataChars.Length - 1 && tokenStart == -1 && dataChars[pos + 1] == TOKEN_DELIM)
                 {
                     buffer.Append(dataChars, (lastPos), pos - (lastPos));
                     buffer.Append(TOKEN_DELIM);
@@ -485,7 +481,7 @@ namespace DXMLBase.Gcv
                     applied = true;
                 }
                     // handle literal
-                else if (tokenBuffering == -1)
+                else if (tokenStart == -1)
                 {
                     // literal
                     if (pos == dataChars.Length - 1)
@@ -500,7 +496,7 @@ namespace DXMLBase.Gcv
                     {
                         // append buffered data and start gathering the replacement
                         buffer.Append(dataChars, (lastPos), (pos) - (lastPos));
-                        tokenBuffering = pos;
+                        tokenStart = pos;
                         lastPos = pos;
                         pos++;
                     }
@@ -508,7 +504,7 @@ namespace DXMLBase.Gcv
                 else
                 {
                     // process the replacement token
-                    string toReplace = new string(dataChars, (tokenBuffering + 1), (pos) - (tokenBuffering + 1));
+                    string toReplace = new string(dataChars, (tokenStart + 1), (pos) - (tokenStart + 1));
                     GCValue replacementValue = getValue(toReplace);
 
                     // handle global value not found
@@ -535,7 +531,7 @@ namespace DXMLBase.Gcv
                     pos++;
 
                     // clear buffered state
-                    tokenBuffering = -1;
+                    tokenStart = -1;
                     lastPos = pos;
                     applied = true;
                 }
@@ -560,7 +556,7 @@ namespace DXMLBase.Gcv
 					 {
 						appendValue(value.cloneValue(value.Name));
 					 }
-					 catch (GCVException gcvEx)
+					 catch (GCVException)
 					 {
 					 }
 				 }
@@ -583,7 +579,7 @@ namespace DXMLBase.Gcv
 				// Indexed by the ValueType integer; types past the array end are refused.
 				return allowedDefTypes[(int) type];
 			}
-			catch (System.IndexOutOfRangeException iaEx)
+			catch (System.IndexOutOfRangeException)
 			{
 				return false;
 			}

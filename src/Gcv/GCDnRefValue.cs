@@ -27,7 +27,7 @@ namespace DXMLBase.Gcv
                 // Empty is refused as well as null, so attr-name can never be blank once set.
                 if (value == null || value.Length == 0)
 				{
-					throw new GCVException(1, new Object[]{"attr-name"});
+					throw new GCVException(GCVException.ERR_VALUE_NULL, new Object[]{"attr-name"});
 				}
 				attrName = value;
 			}
@@ -79,16 +79,16 @@ namespace DXMLBase.Gcv
 		internal GCDnRefValue(string name, XmlElement definition):base(name, ValueType.TYPE_DN_REF)
 		{
 			// Initialize the attr-name
-			string value_Renamed = definition.GetAttribute("attr-name", XmlUtil.NULL_NAMESPACE);
+			string attrValue = definition.GetAttribute("attr-name", XmlUtil.NULL_NAMESPACE);
             // GetAttribute returns an empty string for a missing attribute, so a missing attr-name
             // leaves attrName null, and addTypeXml later throws.
-            if (value_Renamed != null && value_Renamed.Length > 0)
-				attrName = value_Renamed;
+            if (attrValue != null && attrValue.Length > 0)
+				attrName = attrValue;
 			
 			// Initialize the aux-class-name
-			value_Renamed = definition.GetAttribute("aux-class-name", XmlUtil.NULL_NAMESPACE);
-            if (value_Renamed != null && value_Renamed.Length > 0)
-				auxClassName = value_Renamed;
+			attrValue = definition.GetAttribute("aux-class-name", XmlUtil.NULL_NAMESPACE);
+            if (attrValue != null && attrValue.Length > 0)
+				auxClassName = attrValue;
 			
 			resetModified();
 		}
@@ -113,7 +113,7 @@ namespace DXMLBase.Gcv
 			}
 		}
 		///<summary>The dn type has no parseable state </summary>
-		public override void  parseValue(string value_Renamed)
+		public override void  parseValue(string value)
 		{
 		}
 		
@@ -124,7 +124,7 @@ namespace DXMLBase.Gcv
 			// bad definition.
 			if (AttrName == null)
 			{
-            throw new GCVStateException(1);
+            throw new GCVStateException(GCVStateException.NO_VALUE_MESSAGE);
 			}
 			definition.SetAttribute("attr-name", null, AttrName);
 			if (AuxClassName != null)

@@ -50,7 +50,7 @@ namespace DXMLBase.Gcv
             {
                 // Only element nodes are considered; text, comments and other node kinds are
                 // skipped.
-                if (Convert.ToInt16(n.NodeType) == (short)XmlNodeType.Element)
+                if (n.NodeType == XmlNodeType.Element)
                 {
                     String elementName = ((XmlElement)n).Name;
                     if (elementName.Equals("definition") || elementName.Equals("header") ||

@@ -397,9 +397,9 @@ namespace DXMLBase.Gcv
         {
             get
             {
-                foreach (object o in itemList)
+                foreach (string item in itemList)
                 {
-                    yield return (string)o;
+                    yield return item;
 
                 }
             }

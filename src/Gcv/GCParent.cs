@@ -74,7 +74,7 @@ namespace DXMLBase.Gcv
 					// A definition element names its type in the type attribute, while the other
 					// three tags are their own type name.
 					String typeString = (tagName.Equals("definition")?((XmlElement) subNode).GetAttribute("type", XmlUtil.NULL_NAMESPACE):tagName);
-					GCValue.ValueType childType = GCValue.typeFromString((String) typeString);
+					GCValue.ValueType childType = GCValue.typeFromString(typeString);
 					// The allowed-type check goes to the owner, so the rule comes from the
 					// enclosing tree rather than from this container.
 					if (!owner.checkAllowedType(childType))

@@ -261,22 +261,22 @@ namespace DXMLBase.Gcv
 				// dot and code 3 otherwise.
 				if (value[value.Length - 1] == '.')
 				{
-					throw new GCValueParseException(4, this);
+					throw new GCValueParseException(GCVException.ERR_VALUE_INCOMPLETE, this);
 				}
 				else
 				{
-					throw new GCValueParseException(3, this);
+					throw new GCValueParseException(GCValueParseException.INVALID_TEXT_MESSAGE, this);
 				}
 			}
 			
 			if (Double.IsInfinity(val))
 			{
-				throw new GCValueParseException(3, this);
+				throw new GCValueParseException(GCValueParseException.INVALID_TEXT_MESSAGE, this);
 			}
 			
 			if (val < RangeLo || val > RangeHi)
 			{
-				throw new GCValueParseException(3, this);
+				throw new GCValueParseException(GCValueParseException.INVALID_TEXT_MESSAGE, this);
 			}
 		}
 		

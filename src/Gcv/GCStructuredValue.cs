@@ -333,7 +333,7 @@ namespace DXMLBase.Gcv
 		public override void  parseValue(String value)
 		{
 			/* Structured values do not have a single value per se. */
-			throw new GCValueParseException(3, this);
+			throw new GCValueParseException(GCValueParseException.INVALID_TEXT_MESSAGE, this);
 		}
 		
 		// @Override (from GCValue)
@@ -427,12 +427,12 @@ namespace DXMLBase.Gcv
 		}
 		
 		/// <summary> Removes the specified GCV (and its children) from each instance.</summary>
-		internal virtual void  _removeValueFromInstances(GCValue value_Renamed)
+		internal virtual void  _removeValueFromInstances(GCValue value)
 		{
             // Instances without a match are skipped, unlike insert and replace, which throw.
             foreach (Instance instance in Instances)
             {
-                GCValue instValue = instance.findMatchingValue(value_Renamed);
+                GCValue instValue = instance.findMatchingValue(value);
 				if (instValue != null)
 				{
                     instance.removeValue(instValue);
@@ -676,13 +676,13 @@ namespace DXMLBase.Gcv
                 return false;
             }
 
-            public override bool removeValue(GCValue value_Renamed)
+            public override bool removeValue(GCValue value)
             {
-                if (defsList.Contains(value_Renamed))
+                if (defsList.Contains(value))
                 {
-                    container._removeValueFromInstances(value_Renamed);
+                    container._removeValueFromInstances(value);
                 }
-                return base.removeValue(value_Renamed);
+                return base.removeValue(value);
             }
 
             internal virtual XmlElement toXml(XmlNode parent)
@@ -748,14 +748,14 @@ namespace DXMLBase.Gcv
 					GCValue iVal = iIt.Current;
 					if (tVal.Type != iVal.Type || !(tVal.Name.Equals(iVal.Name)))
 					{
-						throw new GCVException(36, iVal);
+						throw new GCVException(GCVException.ERR_INVALID_INSTANCE_VALUE, iVal);
 					}
 				}
 				
 				// More values than the template, or fewer, are reported separately.
 				if (iMore)
 				{
-					throw new GCVException(36, iIt.Current);
+					throw new GCVException(GCVException.ERR_INVALID_INSTANCE_VALUE, iIt.Current);
 				}
 				if (tMore)
 				{

@@ -68,9 +68,9 @@ namespace DXMLBase.Gcv
 			{
 				// Only the active value and the common fields are copied here; the children are
 				// copied by cloneCommon in GCParent.
-				GCSubordinates gcc = new GCSubordinates(activeValue, null);
-				cloneCommon(gcc);
-				return gcc;
+				GCSubordinates clone = new GCSubordinates(activeValue, null);
+				cloneCommon(clone);
+				return clone;
 			}
 			catch (GCVArgumentException e) 
 			{

@@ -177,7 +177,7 @@ namespace DXMLBase.Gcv
             catch (GCVException e)
             {
                 // A duplicate name must be rejected with code 15, not just any GCVException.
-                if (e.Code != 15)
+                if (e.Code != GCVException.ERR_DUPLICATE_VALUE_NAME)
                 {
                     Console.Error.WriteLine("BAD: testDefinitions: wrong exception code when adding duplicate value name");
                 }
@@ -190,7 +190,7 @@ namespace DXMLBase.Gcv
             // check below relies on.
             defs.insertValue(value, "string1");
             IEnumerator<GCValue>  it = defs.Descendants.GetEnumerator();
-            if (! it.MoveNext() || ! ((GCValue)it.Current).Name.Equals("string2"))
+            if (! it.MoveNext() || ! it.Current.Name.Equals("string2"))
             {
                 Console.Error.WriteLine("BAD: testDefinitions: value insertion didn't work");
             }
@@ -242,7 +242,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testString: wrong exception code when setting null string value");
                 }
@@ -260,7 +260,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testString: wrong exception code when setting null string value");
                 }
@@ -325,7 +325,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting integer value with invalid character");
                 }
@@ -344,7 +344,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting too-large integer value");
                 }
@@ -362,7 +362,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting too-small integer value");
                 }
@@ -381,7 +381,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting out-of-range-low integer value");
                 }
@@ -399,7 +399,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting out-of-range-high integer value");
                 }
@@ -416,7 +416,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting null integer value");
                 }
@@ -435,7 +435,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting empty integer value");
                 }
@@ -454,7 +454,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 19)
+                if (e.Code != GCVException.ERR_BAD_RANGE_VALUE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting invalid lo range value");
                 }
@@ -471,7 +471,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 19)
+                if (e.Code != GCVException.ERR_BAD_RANGE_VALUE)
                 {
                     Console.Error.WriteLine("BAD: testInteger: wrong exception code when setting invalid hi range value");
                 }
@@ -541,7 +541,7 @@ namespace DXMLBase.Gcv
             catch (GCVException e)
             {
                 #pragma warning restore 168
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting real value with invalid character");
                 }
@@ -562,7 +562,7 @@ namespace DXMLBase.Gcv
             catch (GCVException e)
             {
 #pragma warning restore 168
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting too-large real value");
                 }
@@ -584,7 +584,7 @@ namespace DXMLBase.Gcv
             catch (GCVException e)
             {
     #pragma warning restore 168
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting too-small real value");
                 }
@@ -603,7 +603,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting out-of-range-low real value");
                 }
@@ -621,7 +621,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting out-of-range-high real value");
                 }
@@ -635,7 +635,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting null real value");
                 }
@@ -649,7 +649,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting empty real value");
                 }
@@ -668,7 +668,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 19)
+                if (e.Code != GCVException.ERR_BAD_RANGE_VALUE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting invalid lo range value");
                 }
@@ -685,7 +685,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 19)
+                if (e.Code != GCVException.ERR_BAD_RANGE_VALUE)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when setting invalid hi range value");
                 }
@@ -752,7 +752,7 @@ namespace DXMLBase.Gcv
             catch (GCVException e)
             {
                 #pragma warning disable 168
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testReal: wrong exception code when null boolean value");
                }
@@ -771,7 +771,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testBoolean: wrong exception code when empty boolean value");
                 }
@@ -789,7 +789,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testBoolean: wrong exception code when invalid boolean value");
                 }
@@ -866,7 +866,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 17)
+                if (e.Code != GCVException.ERR_BAD_DN_FORMAT)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid dn type");
                 }
@@ -880,7 +880,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 33)
+                if (e.Code != GCVException.ERR_BAD_DN_SPACE)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid dn space");
                 }
@@ -897,7 +897,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 18)
+                if (e.Code != GCVException.ERR_BAD_DN_DELIMS)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid custom dn delims type");
                 }
@@ -916,7 +916,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid slash dn");
                 }
@@ -935,7 +935,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid qualified-slash dn");
                 }
@@ -952,7 +952,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid dot dn");
                 }
@@ -970,7 +970,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid qualified-dot dn");
                 }
@@ -987,7 +987,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testDN: wrong exception code when setting invalid ldap dn");
                 }
@@ -1046,19 +1046,19 @@ namespace DXMLBase.Gcv
             // The MoveNext results are not checked. If fewer than four choices exist, Current is
             // read anyway.
             i.MoveNext();
-            if (!((GCEnumValue.EnumChoice)i.Current).Value.Equals("eins")) {
+            if (!i.Current.Value.Equals("eins")) {
                 Console.Error.WriteLine("BAD: testEnum: insertEnumChoice didn't work");
             }
             i.MoveNext();
-            if (!((GCEnumValue.EnumChoice)i.Current).Value.Equals("zwei")) {
+            if (!i.Current.Value.Equals("zwei")) {
                 Console.Error.WriteLine("BAD: testEnum: insertEnumChoice didn't work");
             }
             i.MoveNext();
-            if (!((GCEnumValue.EnumChoice)i.Current).Value.Equals("drei")) {
+            if (!i.Current.Value.Equals("drei")) {
                 Console.Error.WriteLine("BAD: testEnum: insertEnumChoice didn't work");
             }
             i.MoveNext();
-            if (!((GCEnumValue.EnumChoice)i.Current).Value.Equals("vier")) {
+            if (!i.Current.Value.Equals("vier")) {
                 Console.Error.WriteLine("BAD: testEnum: insertEnumChoice didn't work");
             }
             tag = (GCEnumValue) GCValue.construct (
@@ -1091,7 +1091,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 12)
+                if (e.Code != GCVException.ERR_MISSING_ENUM_CHOICES)
                 {
                     Console.Error.WriteLine("BAD: testEnum: wrong exception code when setting value before choices");
                 }
@@ -1112,7 +1112,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 3)
+                if (e.Code != GCVException.ERR_VALUE_OUT_OF_RANGE)
                 {
                     Console.Error.WriteLine("BAD: testEnum: wrong exception code when setting invalid value");
                 }
@@ -1131,7 +1131,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 1)
+                if (e.Code != GCVException.ERR_VALUE_NULL)
                 {
                     Console.Error.WriteLine("BAD: testEnum: wrong exception code when setting empty choice");
                 }
@@ -1148,7 +1148,7 @@ namespace DXMLBase.Gcv
             }
             catch (GCVException e)
             {
-                if (e.Code != 2)
+                if (e.Code != GCVException.ERR_VALUE_INVALID_CHAR)
                 {
                     Console.Error.WriteLine("BAD: testEnum: wrong exception code when setting invalid choice");
                 }

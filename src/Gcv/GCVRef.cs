@@ -37,7 +37,7 @@ namespace DXMLBase.Gcv
 			{
 				if ((value != null) && (!isValidName(value)))
 				{
-					throw new GCVArgumentException(20);
+					throw new GCVArgumentException(GCVException.ERR_INVALID_NAME);
 				}
 				// Modified is sticky and only set when the name really changes, comparing
 				// null-aware so null to null counts as no change.
@@ -54,7 +54,7 @@ namespace DXMLBase.Gcv
 		{
 			if ((driverParamName != null) && (!isValidName(driverParamName)))
 			{
-				throw new GCVArgumentException(20);
+				throw new GCVArgumentException(GCVException.ERR_INVALID_NAME);
 			}
 			this.driverParamName = driverParamName;
 		}
@@ -70,7 +70,7 @@ namespace DXMLBase.Gcv
 			{
 				if (isValidName(dpn) == false)
 				{
-					throw new GCVArgumentException(20);
+					throw new GCVArgumentException(GCVException.ERR_INVALID_NAME);
 				}
 				this.driverParamName = dpn;
 			}
@@ -95,7 +95,7 @@ namespace DXMLBase.Gcv
 			}
 		}
 
-		public override void  parseValue(string value_Renamed)
+		public override void  parseValue(string value)
 		{
 			// Ignore.  A reference does not take a value of its own.
 		}

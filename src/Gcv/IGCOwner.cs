@@ -9,7 +9,7 @@ namespace DXMLBase.Gcv {
 		/// Adding a value is expected to go through the isNameAllowed and checkAllowedType rules of
 		/// the owner.
 		/// </summary>
-		void appendValue(GCValue value_Renamed);
+		void appendValue(GCValue value);
 		void insertValue(GCValue newValue, String insertionPoint);
 		void insertValue(GCValue newValue, GCValue insertionPoint);
 
@@ -25,7 +25,7 @@ namespace DXMLBase.Gcv {
 		bool removeValue(
 				String                  name);
 		bool removeValue(
-				GCValue                 value_Renamed);
+				GCValue                 value);
 
 		/// <summary>
 		/// null Not Permissible

@@ -80,8 +80,8 @@ namespace DXMLBase.Gcv {
 			XmlElement first = null;
 			// Each descendant produces elements appended directly to parent, so output order
 			// follows descendant order.
-			foreach (GCValue curValue0 in Descendants) {
-				GCValue curValue = curValue0;
+			foreach (GCValue descendant in Descendants) {
+				GCValue curValue = descendant;
 				XmlElement curElement = null;
 				String curName = curValue.Name;
 				// A reference is replaced by the value it names; the element name is the driver
