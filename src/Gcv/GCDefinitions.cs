@@ -353,7 +353,7 @@ namespace DXMLBase.Gcv
 							  // into the document fragment.
 							  if (refStartPos > lastEnd)
 							  {
-								  outputFragment.AppendChild(document.CreateTextNode(str.Substring(lastEnd, (refStartPos) - (lastEnd))));
+								  outputFragment.AppendChild(document.CreateTextNode(str.Substring(lastEnd, refStartPos - lastEnd)));
 							  }
 							  // move pointer the end of the start reference token
 							  refStartPos += REF_TOKEN_START.Length;
@@ -362,7 +362,7 @@ namespace DXMLBase.Gcv
 							  if (refEndPos != -1)
 							  {
 								  // extract the value name
-								  string valueExpression = str.Substring(refStartPos, (refEndPos) - (refStartPos));
+								  string valueExpression = str.Substring(refStartPos, refEndPos - refStartPos);
 								  // find the referenced value
 								  GCValue refValue = getValue(valueExpression);
 								  // An unknown name between the markers is dropped from the
@@ -469,12 +469,12 @@ namespace DXMLBase.Gcv
                 // handle end of data condition
                 if (pos >= dataChars.Length)
                 {
-                    buffer.Append(dataChars, (lastPos), (dataChars.Length) - (lastPos));
+                    buffer.Append(dataChars, lastPos, dataChars.Length - lastPos);
                 }
                     // handle escapes
                 else if (pos < dataChars.Length - 1 && tokenStart == -1 && dataChars[pos + 1] == TOKEN_DELIM)
                 {
-                    buffer.Append(dataChars, (lastPos), pos - (lastPos));
+                    buffer.Append(dataChars, lastPos, pos - lastPos);
                     buffer.Append(TOKEN_DELIM);
                     pos += 2;
                     lastPos = pos;
@@ -487,7 +487,7 @@ namespace DXMLBase.Gcv
                     if (pos == dataChars.Length - 1)
                     {
                         // don't process literals at end of buffer
-                        buffer.Append(dataChars, (lastPos), (pos) - (lastPos));
+                        buffer.Append(dataChars, lastPos, pos - lastPos);
                         buffer.Append(TOKEN_DELIM);
                         pos++;
                         lastPos = pos;
@@ -495,7 +495,7 @@ namespace DXMLBase.Gcv
                     else
                     {
                         // append buffered data and start gathering the replacement
-                        buffer.Append(dataChars, (lastPos), (pos) - (lastPos));
+                        buffer.Append(dataChars, lastPos, pos - lastPos);
                         tokenStart = pos;
                         lastPos = pos;
                         pos++;
@@ -504,7 +504,7 @@ namespace DXMLBase.Gcv
                 else
                 {
                     // process the replacement token
-                    string toReplace = new string(dataChars, (tokenStart + 1), (pos) - (tokenStart + 1));
+                    string toReplace = new string(dataChars, tokenStart + 1, pos - (tokenStart + 1));
                     GCValue replacementValue = getValue(toReplace);
 
                     // handle global value not found

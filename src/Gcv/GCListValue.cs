@@ -86,10 +86,9 @@ namespace DXMLBase.Gcv
                     // An empty separator matches nowhere, so the whole text is one item.
                     if (separatorLen > 0 && (slen - pos) >= separatorLen)
                     {
-                        // The substring length works out to separatorLen; the outer check ensures
-                        // it stays within the string.
-                        if (separator.Equals(value.Substring(pos, pos + separatorLen - pos)))
-                        { // GOTCHA: [Technically [String.substring(s,e)] is [s,e) but it's a problem when e>slen ]
+                        // The outer check keeps the substring within the string.
+                        if (separator.Equals(value.Substring(pos, separatorLen)))
+                        {
                             // Two separators in a row, or one at the start, give an empty item;
                             // e.g. ";a;;b" gives ["", "a", "", "b"].
                             if (lastPos < pos)
