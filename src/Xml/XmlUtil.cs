@@ -284,7 +284,7 @@ namespace DXMLBase.Xml {
 
 				// Splits at the first colon only; any later colon falls in the local part and
 				// fails the NCName test.
-				return (isNCName(name.Substring(0, i)) && isNCName(name.Substring(i + 1, name.Length - (i + 1))));
+				return (isNCName(name.Substring(0, i)) && isNCName(name.Substring(i + 1)));
 			} 
 			else 
 			{
