@@ -230,9 +230,9 @@ namespace DXMLBase.Xds
 	    //Creates a generic Nds XML document with an "output" element for useful driver output
 	    public virtual XmlElement createOutputDocument() {
 		    // Make a couple of new elements
-		    XmlElement xdsDoc = createXdsDocument();
-		    XmlElement output = xdsDoc.OwnerDocument.CreateElement(TAG_OUTPUT);
-		    xdsDoc.AppendChild(output);
+		    XmlElement xdsElement = createXdsDocument();
+		    XmlElement output = xdsElement.OwnerDocument.CreateElement(TAG_OUTPUT);
+		    xdsElement.AppendChild(output);
 		    return output;
 	    }
 
@@ -240,9 +240,9 @@ namespace DXMLBase.Xds
 	    public virtual XmlElement createInputDocument()
 	    {
 		    // Make a couple of new elements
-		    XmlElement xdsDoc = createXdsDocument();
-		    XmlElement input = xdsDoc.OwnerDocument.CreateElement(TAG_INPUT);
-		    xdsDoc.AppendChild(input);
+		    XmlElement xdsElement = createXdsDocument();
+		    XmlElement input = xdsElement.OwnerDocument.CreateElement(TAG_INPUT);
+		    xdsElement.AppendChild(input);
 		    return input;
 	    }
 
